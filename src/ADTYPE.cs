@@ -1,0 +1,9 @@
+/// <summary>
+/// Ad format, either banner or interstitial.
+/// </summary>
+public enum ADTYPE
+{
+    BANNER,
+    INTERSTITIAL,
+
+}

@@ -1,0 +1,52 @@
+using UnityEngine;
+
+namespace DinosaurSim2019.AI
+{
+    /// <summary>
+    /// Sits on a trigger collider under a car and sets that car's brake flag while a solid collider
+    /// is inside it.
+    /// </summary>
+    public class CarObstacleHandler : MonoBehaviour
+    {
+        AICarController m_aicarcontroller;
+
+        void Awake()
+        {
+            m_aicarcontroller = GetComponentInParent<AICarController>();
+        }
+
+        void OnTriggerEnter(Collider other)
+        {
+            // Triggers, car waypoints and the car's own body are ignored so they never stop it.
+            if (other.isTrigger)
+                return;
+
+            if (other.gameObject.layer == LayerMask.NameToLayer("AICarWayPoint"))
+                return;
+
+            if (other.gameObject == m_aicarcontroller.gameObject)
+                return;
+
+            m_aicarcontroller.brake = true;
+
+        }
+
+        void OnTriggerExit(Collider other)
+        {
+            if (other.isTrigger)
+                return;
+
+            if (other.gameObject.layer == LayerMask.NameToLayer("AICarWayPoint"))
+                return;
+
+            if (other.gameObject == m_aicarcontroller.gameObject)
+                return;
+
+            // Any qualifying exit clears the brake, even if another obstacle is still inside the
+            // trigger.
+            m_aicarcontroller.brake = false;
+
+        }
+
+    }
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Flag and text for showing a discount.
+/// </summary>
+[System.Serializable]
+public struct Discount
+{
+    public bool isAvailable;
+    public string DisCountText;
+}
