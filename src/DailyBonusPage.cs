@@ -14,8 +14,7 @@ public class DailyBonusPage : MonoBehaviour
     public Text[] DayText;
 
     /// <summary>
-    /// Rewards for days 1 to 7; day 7 onward stays at 3000 via index 5, so 3500 is never paid by
-    /// CheckDailyBonus.
+    /// Rewards for days 1 to 7; day 7 onward stays at 3500 via index 6.
     /// </summary>
     int[] DailyCashAmount = new int[] { 500, 1000, 1500, 2000, 2500, 3000, 3500 };
     DateTime lasttime;
@@ -165,11 +164,11 @@ public class DailyBonusPage : MonoBehaviour
 
         TimeSpan inGameTime = GetFromLastTimer();
 
-        // Once 6 days are reached, each later day offers index 5 again rather than advancing.
+        // Once 6 days are reached, each later day offers index 6, the "DAY 7+" button.
         if ((GameDataHandler.Instance.GameData.DailyBonusDayCount >= 6) && (inGameTime.Days >= 1))
         {
             GameDataHandler.Instance.GameData.DailyBonusDayCount = 6;
-            SetCliamButton(5);
+            SetCliamButton(6);
             openThis = true;
         }
         else

@@ -182,13 +182,12 @@ public class DinoSelectionHandler : MonoBehaviour
         // The camera target changes here, and Update eases toward it on later frames.
         CurrentDino = DinoCamPositions[SelectedDinoNumber - 1];
 
-        // Index 4 is dino 5 and index 6 is dino 7. Because of the else, the dino 7 report only
-        // runs while dino 5 is still locked.
+        // Index 4 is dino 5 and index 6 is dino 7.
         if (GameDataHandler.Instance.GameData.DinoUnlockSystem[4] == 1)
         {
             GooglePlayGamesHandler.Instance.ReportProgress("ACHIEVEMENT_ID_PLACEHOLDER_5TH_DINO", 100);
         }
-        else if (GameDataHandler.Instance.GameData.DinoUnlockSystem[6] == 1)
+        if (GameDataHandler.Instance.GameData.DinoUnlockSystem[6] == 1)
         {
             GooglePlayGamesHandler.Instance.ReportProgress("ACHIEVEMENT_ID_PLACEHOLDER_7TH_DINO", 100);
         }

@@ -143,13 +143,13 @@ public class MenuPageHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Level tile i is level i + 2; tiles below UnlockedLevel - 2 get the unlocked sprite, and the
+    /// Level tile i is level i + 2; tiles up to level UnlockedLevel get the unlocked sprite, and the
     /// panel is scrolled one page for each tile before the last unlocked one.
     /// </summary>
     public void CheckForLevelUnlock()
     {
         PanalMoveValue = 0f;
-        int a = GameDataHandler.Instance.GameData.UnlockedLevel - 2;
+        int a = GameDataHandler.Instance.GameData.UnlockedLevel - 1;
         for (int i = 0; i < Levels.Length; i++)
         {
             if (i < a)

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
 using DinosaurSim2019.AI;
-using UnityEngine.Playables;
 
 namespace DinosaurSim2019
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using EasyMobile;
-using UnityEngine.Advertisements;
 using UnityEngine.EventSystems;
 
 namespace DinosaurSim2019
@@ -120,7 +118,7 @@ namespace DinosaurSim2019
             if (_playerController.isDead) return;
             if (_playerController && _playerController.WithGun)
             {
-                if (_playerController.gameManager.shootType == GameManagerHandler.ShootType.Auto)
+                if (_playerController.gameManager.shootType == GameManagerHandler.ShootType.AutoShoot)
                 {
                     ray = Cam.ViewportPointToRay(RayVector);
 
