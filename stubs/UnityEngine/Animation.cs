@@ -11,10 +11,6 @@ namespace UnityEngine
         RightHand = 3
     }
 
-    public struct AvatarStateInfoPlaceholder
-    {
-    }
-
     public struct AnimatorStateInfo
     {
         // Every state plays the same placeholder clip.

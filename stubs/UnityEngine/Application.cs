@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public static string identifier
         {
-            get { return "com.caltavo.dinosim"; }
+            get { return "com.example.dinosim"; }
         }
 
         // Default ~/.dinosim; the folder is made on use.

@@ -1,0 +1,7 @@
+/// <summary>
+/// Apps the native share sheet can target.
+/// </summary>
+public enum NativeShare
+{
+    WHATSAPP,
+}
