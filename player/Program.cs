@@ -139,6 +139,16 @@ namespace DinoSimPlayer
             Input.SetTouches();
         }
 
+        /// <summary>
+        /// A button's name, its picture where it has one (a locked tile, the sound icon) and "(off)" when not interactable.
+        /// </summary>
+        static string Describe(Button b)
+        {
+            Sprite sprite = b.GetComponent<Image>()?.sprite;
+            string name = sprite != null ? b.name + " [" + sprite.name + "]" : b.name;
+            return b.interactable ? name : name + " (off)";
+        }
+
         public static string Screen()
         {
             var text = new System.Text.StringBuilder();
@@ -148,7 +158,7 @@ namespace DinoSimPlayer
                 text.AppendLine("  " + t.name + ": " + t.text);
             }
             var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => Shown(b) && b.enabled);
-            text.AppendLine("  buttons: " + string.Join(", ", buttons.Select(b => b.interactable ? b.name : b.name + " (off)")));
+            text.AppendLine("  buttons: " + string.Join(", ", buttons.Select(Describe)));
             foreach (string label in GUI.Labels)
             {
                 text.AppendLine("  label: " + label);

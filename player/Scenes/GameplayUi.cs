@@ -231,6 +231,7 @@ namespace DinoSimPlayer
         {
             RandomDiscountPopup discount = Manager.RandomDiscountPopup = Build.Canvas("DiscountPopup").gameObject.AddComponent<RandomDiscountPopup>();
             Transform d = discount.transform;
+            Build.Text("Title", d, "Special offer");
             string[] offers = { "NoAds", "UnlockAllLevels", "UnlockAllDinos" };
             UnityEngine.Events.UnityAction[] buy = { discount.BuyNoAds, discount.BuyUnlockAllLevels, discount.BuyUnlockAllDinos };
             var panels = new GameObject[offers.Length];

@@ -364,7 +364,7 @@ namespace DinoSimPlayer
         }
 
         /// <summary>
-        /// The city: the pools of humans and cars, a square of eight human waypoints 14-30 ahead of the origin,
+        /// The city: the pools of humans and cars, a loop of ten human waypoints 12-36 ahead of the origin,
         /// and a road loop (x 20 to 50, z -20 to 100) whose cars drive toward -z along x = 20.
         /// </summary>
         static void CreateCity()
@@ -384,7 +384,7 @@ namespace DinoSimPlayer
             Build.Set(ai, "_directions", new[] { new Vector3(1, 0, 1), new Vector3(-1, 0, 1), Vector3.right, Vector3.left, Vector3.back });
 
             AIHandler area = Build.Add<AIHandler>("HumanArea");
-            float[,] walk = { { -8, 14 }, { 0, 14 }, { 8, 14 }, { 8, 22 }, { 8, 30 }, { 0, 30 }, { -8, 30 }, { -8, 22 } };
+            float[,] walk = { { -8, 12 }, { 0, 12 }, { 8, 12 }, { 8, 20 }, { 8, 28 }, { 8, 36 }, { 0, 36 }, { -8, 36 }, { -8, 28 }, { -8, 20 } };
             for (int i = 0; i < walk.GetLength(0); i++)
             {
                 Transform point = Point("WayPoint" + i, area.transform, new Vector3(walk[i, 0], 0, walk[i, 1]));
