@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using DinoSimPlayer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DinoSim.Tests
+{
+    /// <summary>
+    /// Each test starts the game from a fresh world and its own save folder, and plays it by typed commands.
+    /// </summary>
+    public abstract class GameTest : IDisposable
+    {
+        readonly TextWriter console = Console.Out;
+        readonly StringWriter output = new StringWriter();
+        protected readonly string DataPath = Directory.CreateTempSubdirectory("dinosim").FullName;
+
+        protected GameTest()
+        {
+            Console.SetOut(output);
+            Game.Boot(DataPath);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            EngineHost.Reset();
+            Directory.Delete(DataPath, true);
+        }
+
+        protected static GameData Data => GameDataHandler.Instance.GameData;
+
+        /// <summary>
+        /// Runs the commands and returns what they printed.
+        /// </summary>
+        protected string Play(params string[] commands)
+        {
+            output.GetStringBuilder().Clear();
+            foreach (string command in commands)
+            {
+                Game.Execute(command);
+            }
+            return output.ToString();
+        }
+
+        protected string Screen() => Game.Screen();
+
+        /// <summary>
+        /// Quits, saving the data, and starts again on the same save folder.
+        /// </summary>
+        protected void Restart()
+        {
+            Play("quit");
+            Game.Boot(DataPath);
+        }
+
+        /// <summary>
+        /// Skips the tutorial the way its completion does, with the given levels open.
+        /// </summary>
+        protected void TutorialDone(int unlockedLevel = 3)
+        {
+            Data.HelpValue = 1;
+            Data.UnlockedLevel = unlockedLevel;
+        }
+    }
+}
