@@ -64,5 +64,16 @@ namespace DinoSim.Tests
             Data.HelpValue = 1;
             Data.UnlockedLevel = unlockedLevel;
         }
+
+        /// <summary>
+        /// Plays from the menu to a level (2 to 22, the tutorial done) with that dino, up to its mission page.
+        /// </summary>
+        protected void StartLevel(int level, int dino = 1)
+        {
+            TutorialDone(Math.Max(level, Data.UnlockedLevel));
+            Data.DinoUnlockSystem[dino - 1] = 1;
+            Data.LastSelectedDinosaur = dino;
+            Play("wait 3", "tap Play", "wait 2", "tap Level" + level, "wait 4", "tap Select", "wait 4");
+        }
     }
 }

@@ -10,8 +10,9 @@ namespace DinoSimPlayer
     /// <summary>
     /// The world half of a gameplay scene: the follow and handy cameras, the nine dino prefabs, the theme's
     /// levels, the enemy prefabs, the bullet pools, the city's humans and cars, and a building.
-    /// Every theme has the same ground: a square of walking humans ahead of the origin, where levels start, and
-    /// a road loop whose cars come head on along x = 20, where level 1 (throw, then crush) starts.
+    /// Every theme has the same ground: a loop of walking humans ahead of the origin, where levels start, and
+    /// a road loop whose cars come head on along x = 20, where level 1 (throw, then crush) starts. Every
+    /// enemy shot hits here, so enemies fire only every 3-4 s.
     /// </summary>
     public static class GameplayWorld
     {
@@ -66,16 +67,17 @@ namespace DinoSimPlayer
             CreateBulletPools();
             CreateCity();
 
+            // A kiosk on the humans' walk: they step around it.
             GameObject building = Build.Object("Building");
-            building.transform.position = new Vector3(-25, 0, 45);
-            Solid(building, 6, 6);
+            building.transform.position = new Vector3(8, 0, 24);
+            Solid(building, 2, 2);
             building.AddComponent<Animator>().enabled = false;
             building.AddComponent<Buliding>();
         }
 
         /// <summary>
         /// The follow camera looks 20 ahead of the dino; its tilt (MinRot..MaxRot) puts the centre ray on the
-        /// ground from 25 to 100 ahead, and over the dino's head.
+        /// ground from 13 to 100 ahead (soldiers stop 20 away, tanks 40), and over the dino's head.
         /// </summary>
         static void CreateCameras(GameManagerHandler manager)
         {
@@ -86,7 +88,7 @@ namespace DinoSimPlayer
             CameraControlHandler follow = main.gameObject.AddComponent<CameraControlHandler>();
             follow.GunAimPoint = aim;
             follow.targetLookAtOffset = new Vector3(0, 5, 20);
-            follow.MinRot = 2;
+            follow.MinRot = -4;
             follow.MaxRot = 8;
             Build.Set(follow, "distance", 20f);
             Build.Set(follow, "height", 16f);
@@ -109,12 +111,16 @@ namespace DinoSimPlayer
             GameObject reach = Point("ObjectCrash", t, new Vector3(0, 1, 4.5f)).gameObject;
             bool withGun = number >= 4;
             Transform gun = null;
+            ParticleSystem[] flashes = null;
             if (withGun)
             {
                 gun = Build.Audio("Gun", t, 0.2f).transform;
                 gun.localPosition = new Vector3(0, 6, 1);
-                Point("MuzzelFlash1", gun, new Vector3(-0.5f, 0, 1.5f)).gameObject.AddComponent<ParticleSystem>();
-                Point("MuzzelFlash2", gun, new Vector3(0.5f, 0, 1.5f)).gameObject.AddComponent<ParticleSystem>();
+                flashes = new[]
+                {
+                    Point("MuzzelFlash1", gun, new Vector3(-0.5f, 0, 1.5f)).gameObject.AddComponent<ParticleSystem>(),
+                    Point("MuzzelFlash2", gun, new Vector3(0.5f, 0, 1.5f)).gameObject.AddComponent<ParticleSystem>(),
+                };
             }
 
             body.tag = "Player";
@@ -131,12 +137,12 @@ namespace DinoSimPlayer
             {
                 GunController gunController = dino.AddComponent<GunController>();
                 gunController.Gun = gun;
-                gunController.MuzzelFlashs = new[] { gun.GetChild(0).GetComponent<ParticleSystem>(), gun.GetChild(1).GetComponent<ParticleSystem>() };
+                gunController.MuzzelFlashs = flashes;
                 Build.Set(gunController, "EnemyDamage", 20f);
             }
             PlayerController player = dino.AddComponent<PlayerController>();
             player._ObjectCrash = crash;
-            player.Health = 100 + 20 * (number - 1);
+            player.Health = 150 + 40 * (number - 1);
             player.CanEatArmy = number >= 2;
             player.CanThrowOrCrashJeep = number >= 3;
             player.CanShootJeep = number >= 4;
@@ -202,14 +208,14 @@ namespace DinoSimPlayer
             AudioSource voice = Build.Audio("Voice", t);
             GameObject healthbar = Point("HealthBar", t, new Vector3(0, 2.2f, 0)).gameObject;
 
-            Solid(soldier, 0.8f, 1, "AIArmy");
+            Solid(soldier, 1, 1, "AIArmy");
             soldier.AddComponent<Animator>();
             AudioSource shot = soldier.AddComponent<AudioSource>();
             shot.clip = Build.Clip("SoldierShot", 0.2f);
             Army army = soldier.AddComponent<Army>();
             army.GunTransform = gun;
             army.healthbar = healthbar;
-            army.offset = new Vector3(0, 4, 0);
+            army.fireRate = 3;
             Build.Set(army, "audioSource", shot);
             Build.Set(army, "ArmyaudioSource", voice);
             Build.Set(army, "ArmySounds", Build.Clips("SoldierScream", 2));
@@ -235,6 +241,7 @@ namespace DinoSimPlayer
             vehicle.ShootPivot = pivot;
             vehicle.BlastParticles = blast;
             vehicle.TankMesh = mesh;
+            vehicle.fireRate = 4;
             Build.Set(vehicle, "TankAudioSource", blastAudio);
             Build.Set(vehicle, "BlastSounds", Build.Clips("TankBlast", 2));
             return tank;
@@ -265,6 +272,7 @@ namespace DinoSimPlayer
             vehicle.MuzzelFlashs = flashes;
             vehicle.WheelTransforms = wheels;
             vehicle.BlastParticles = blast;
+            vehicle.fireRate = 3;
             Build.Set(vehicle, "gunAudioSource", gunAudio);
             Build.Set(vehicle, "JeepAudioSource", blastAudio);
             Build.Set(vehicle, "BlastSounds", Build.Clips("JeepBlast", 2));
@@ -296,6 +304,7 @@ namespace DinoSimPlayer
             hover.GunTransform = gun;
             hover.MuzzelFlash = flash;
             hover.BlastParticles = blast;
+            hover.fireRate = 3;
             Build.Set(hover, "audioSource", blastAudio);
             Build.Set(hover, "BlastSounds", Build.Clips("DroneBlast", 2));
             return drone;
@@ -319,6 +328,7 @@ namespace DinoSimPlayer
             choper.GunTransforms = guns;
             choper.MuzzelFlashs = flashes;
             choper.BlastParticles = blast;
+            choper.fireRate = 4;
             Build.Set(choper, "GunAudioSource", gunAudio);
             Build.Set(choper, "_AuidoSource", rotor);
             Build.Set(choper, "BlastSounds", Build.Clips("HelicopterBlast", 2));

@@ -36,7 +36,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        private static readonly HashSet<string> buttons = new HashSet<string>();
         private static Touch[] currentTouches = new Touch[0];
 
         static Input()
@@ -46,7 +45,6 @@ namespace UnityEngine
                 keysHeld.Clear();
                 keysDown.Clear();
                 axes.Clear();
-                buttons.Clear();
                 currentTouches = new Touch[0];
             };
         }
@@ -77,9 +75,10 @@ namespace UnityEngine
             return axes.TryGetValue(axisName, out value) ? value : 0f;
         }
 
+        // The default input settings: "Jump" is the space key.
         public static bool GetButton(string buttonName)
         {
-            return buttons.Contains(buttonName);
+            return buttonName == "Jump" && GetKey(KeyCode.Space);
         }
 
         // The key is down and held during the next frame.
@@ -93,19 +92,6 @@ namespace UnityEngine
         public static void SetAxis(string axisName, float value)
         {
             axes[axisName] = value;
-        }
-
-        // Held until changed.
-        public static void SetButton(string buttonName, bool pressed)
-        {
-            if (pressed)
-            {
-                buttons.Add(buttonName);
-            }
-            else
-            {
-                buttons.Remove(buttonName);
-            }
         }
 
         // The touches of the coming frames, until changed; none clears them.
