@@ -14,14 +14,6 @@ public class AdmobHandler_CaltaVo : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     bool NoAdsPurchased

@@ -13,14 +13,6 @@ public class AnalyticsHandler_CaltaVo : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     public void TrackCustomEvent(string eventName)

@@ -13,14 +13,6 @@ public class FacebookHandler_CaltaVo : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     public enum SignIn

@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using UnityEngine;
 
@@ -15,14 +14,6 @@ public class GameDataHandler : MonoBehaviour
     {
         Instance = this;
         LoadData();
-    }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
     }
     #endregion
 
@@ -56,55 +47,15 @@ public class GameDataHandler : MonoBehaviour
     #region Save And Load
     void LoadData()
     {
-        GameData = new GameData();
-        if (!File.Exists(FilePath))
+        if (File.Exists(FilePath))
         {
-            return;
-        }
-        try
-        {
-            GameData loaded = JsonUtility.FromJson<GameData>(File.ReadAllText(FilePath));
-            if (loaded != null)
-            {
-                GameData = loaded;
-            }
-        }
-        catch (Exception e)
-        {
-            Debug.Log("Saved data unreadable, starting fresh: " + e.Message);
-        }
-
-        // A save from before a dino was added keeps its unlocks and gets the new dinos locked.
-        GameData defaults = new GameData();
-        if (GameData.DinoUnlockSystem == null)
-        {
-            GameData.DinoUnlockSystem = defaults.DinoUnlockSystem;
-        }
-        while (GameData.DinoUnlockSystem.Count < defaults.DinoUnlockSystem.Count)
-        {
-            GameData.DinoUnlockSystem.Add(defaults.DinoUnlockSystem[GameData.DinoUnlockSystem.Count]);
-        }
-        if (GameData.DailyBonusTime == null)
-        {
-            GameData.DailyBonusTime = string.Empty;
-        }
-        if (GameData.TimerVehicleUnlock == null)
-        {
-            GameData.TimerVehicleUnlock = string.Empty;
+            GameData = JsonUtility.FromJson<GameData>(File.ReadAllText(FilePath));
         }
     }
 
     void SaveData()
     {
-        try
-        {
-            Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(FilePath, JsonUtility.ToJson(GameData));
-        }
-        catch (Exception e)
-        {
-            Debug.Log("Saving data failed: " + e.Message);
-        }
+        File.WriteAllText(FilePath, JsonUtility.ToJson(GameData));
     }
 
     void OnApplicationPause(bool pauseStatus)

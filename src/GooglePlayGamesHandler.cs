@@ -12,14 +12,6 @@ public class GooglePlayGamesHandler : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     public enum SignInType

@@ -33,14 +33,6 @@ public class InappPurchaseHandler : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     // The order is the one GlobalVaribales.InAppSuccessEvent reads.

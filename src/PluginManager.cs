@@ -15,14 +15,6 @@ public class PluginManager : MonoBehaviour
         Instance = this;
         DontDestroyOnLoad(transform.root.gameObject);
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     public bool isInternetAvailable

@@ -42,14 +42,6 @@ public class ServerDataHandler : MonoBehaviour
     {
         Instance = this;
     }
-
-    void OnDestroy()
-    {
-        if (Instance == this)
-        {
-            Instance = null;
-        }
-    }
     #endregion
 
     public ServerBaseData BaseData = new ServerBaseData()

@@ -109,10 +109,7 @@ namespace DinoSimPlayer
             Build.Set(handler, "DiscountPage", discountPage);
             Build.Set(handler, "DiscountDescription", Build.Text("DiscountText", discountBG));
 
-            var sound = Build.Add<SoundManager>("SoundManager");
-            sound.BGSource = Build.Add<AudioSource>("BGSource", sound.transform);
-            sound.BGSource.loop = true;
-            sound.SelectionBG = Build.Clip("SelectionBG", 60f);
+            Build.Sounds();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace DinoSimPlayer
             ui.Targets = Build.Add<TargetManager>("TargetManager");
             ui.Targets.AIVehicles = new GameObject[0];
             ui.Timer = Build.Add<LevelTimeManager>("LevelTimeManager");
-            CreateSound();
+            Build.Sounds();
             Build.Add<FPSDisplay>("FPSDisplay");
 
             ui.CreateGameplayCanvas();
@@ -252,27 +252,6 @@ namespace DinoSimPlayer
             Build.Set(dino, "PriceText", Build.Text("SpecialDinoPrice", s));
             Build.Button("BuySpecialDino", s, dino.BuySpecialDinosaur);
             Build.Button("CloseSpecialDino", s, () => dino.gameObject.SetActive(false));
-        }
-
-        /// <summary>
-        /// Every source SoundManager plays in a gameplay scene; the theme's ambience loops.
-        /// </summary>
-        static void CreateSound()
-        {
-            SoundManager sound = Build.Add<SoundManager>("SoundManager");
-            Transform t = sound.transform;
-            Build.Set(sound, "DesertThemeMusic", Build.Clip("DesertThemeMusic", 60f));
-            sound.BGSource = Build.Add<AudioSource>("BGSource", t);
-            sound.BGSource.loop = true;
-            sound.LevelComplete = Build.Audio("LevelComplete", t);
-            sound.LevelFail = Build.Audio("LevelFail", t);
-            Build.Set(sound, "ButtonSource", Build.Audio("ButtonSource", t, 0.2f));
-            foreach (string theme in new[] { "City", "Egypt", "Sea" })
-            {
-                AudioSource ambience = Build.Audio(theme + "ThemeAmbience", t, 30f);
-                ambience.loop = true;
-                Build.Set(sound, theme + "ThemeAmbience", ambience);
-            }
         }
     }
 }

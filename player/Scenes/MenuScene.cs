@@ -17,7 +17,7 @@ namespace DinoSimPlayer
         {
             // First root: its Awake sets MenuPageHandler.Instance, which StorePage's Awake may use.
             MenuPageHandler menu = Build.Add<MenuPageHandler>("MenuPageHandler");
-            CreateSound();
+            Build.Sounds();
             Build.Add<FPS>("FPS");
             CreateIntro();
 
@@ -95,27 +95,6 @@ namespace DinoSimPlayer
             Build.Set(menu, "Unlocked", Build.Sprite("Unlocked"));
             Build.Set(menu, "SoundButtonImage", sound.GetComponent<Image>());
             Build.Set(menu, "SoundButtonImages", new[] { Build.Sprite("SoundOff"), Build.Sprite("SoundOn") });
-        }
-
-        /// <summary>
-        /// Menu music, and every source SoundManager may play.
-        /// </summary>
-        static void CreateSound()
-        {
-            SoundManager sound = Build.Add<SoundManager>("SoundManager");
-            Transform t = sound.transform;
-            sound.MenuBG = Build.Clip("MenuBG", 60f);
-            sound.SelectionBG = Build.Clip("SelectionBG", 60f);
-            sound.GamePlayBG = Build.Clips("GamePlayBG", 3);
-            Build.Set(sound, "DesertThemeMusic", Build.Clip("DesertThemeMusic", 60f));
-            sound.BGSource = Build.Add<AudioSource>("BGSource", t);
-            sound.BGSource.loop = true;
-            sound.LevelComplete = Build.Audio("LevelComplete", t);
-            sound.LevelFail = Build.Audio("LevelFail", t);
-            Build.Set(sound, "ButtonSource", Build.Audio("ButtonSource", t, 0.2f));
-            Build.Set(sound, "CityThemeAmbience", Build.Audio("CityThemeAmbience", t, 30f));
-            Build.Set(sound, "EgyptThemeAmbience", Build.Audio("EgyptThemeAmbience", t, 30f));
-            Build.Set(sound, "SeaThemeAmbience", Build.Audio("SeaThemeAmbience", t, 30f));
         }
 
         /// <summary>
