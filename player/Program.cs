@@ -120,7 +120,7 @@ namespace DinoSimPlayer
                 Console.WriteLine("No button '" + name + "' to tap.");
                 return false;
             }
-            button.onClick.Invoke();
+            EngineHost.Step(button.onClick.Invoke);
             return true;
         }
 

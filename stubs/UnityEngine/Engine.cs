@@ -119,7 +119,10 @@ namespace UnityEngine
             }
         }
 
-        public static void Step()
+        /// <summary>
+        /// One frame; input (a tap) is handled at the start of its Update, as the event system does.
+        /// </summary>
+        public static void Step(Action input = null)
         {
             Time.Advance(FrameTime);
             foreach (Behaviour b in Running())
@@ -133,6 +136,7 @@ namespace UnityEngine
                 Physics.Simulate(Time.fixedDeltaTime);
                 Time.inFixedUpdate = false;
             }
+            input?.Invoke();
             Phase("Update");
             RunInvokes();
             RunCoroutines();

@@ -55,13 +55,13 @@ namespace UnityEngine.AI
                 return;
             }
             Vector3 toTarget = Flat(target - transform.position);
-            float left = toTarget.magnitude - stoppingDistance;
-            if (left <= 0f)
+            if (toTarget.magnitude <= stoppingDistance)
             {
                 return;
             }
+            // Whole steps, so the agent comes to rest just inside its stopping distance, as Unity's does.
             Vector3 direction = toTarget.normalized;
-            transform.position += direction * Mathf.Min(speed * Time.deltaTime, left);
+            transform.position += direction * Mathf.Min(speed * Time.deltaTime, toTarget.magnitude);
             transform.rotation = Quaternion.LookRotation(direction);
         }
 
