@@ -181,8 +181,8 @@ namespace DinoSim.Tests
             StartLevel(12);
             Assert.Contains("SurviveGoal: Survive for 90 Secounds", Screen());
             Play("tap StartMission", "wait 4");
-            string[] enemies = TargetManager.Instance.transform.Cast<Transform>()
-                .Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
+            string[] enemies = TargetManager.Instance.AllAIPrefabs.SelectMany(pool => pool)
+                .Where(g => g.activeSelf).Select(g => g.name).ToArray();
             Assert.NotEmpty(enemies);
             Assert.All(enemies, e => Assert.Contains(e, new[] { "Soldier(Clone)", "Jeep(Clone)" }));
 

@@ -189,28 +189,6 @@ namespace UnityEngine
             return default;
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy)
-            {
-                return default;
-            }
-            T c = GetComponent<T>();
-            if (c != null)
-            {
-                return c;
-            }
-            foreach (Transform child in transform.children)
-            {
-                c = child.gameObject.GetComponentInChildren<T>(includeInactive);
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default;
-        }
-
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
@@ -255,7 +233,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public bool CompareTag(string t) => go.CompareTag(t);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
@@ -281,19 +258,12 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
-        public void CancelInvoke() => EngineHost.CancelInvokes(this, null);
-        public void CancelInvoke(string methodName) => EngineHost.CancelInvokes(this, methodName);
-        public bool IsInvoking(string methodName) => EngineHost.IsInvoking(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-        public void StopCoroutine(Coroutine routine) => EngineHost.StopCoroutines(this, routine);
-        public void StopAllCoroutines() => EngineHost.StopCoroutines(this, null);
         public static void print(object message) => Debug.Log(message);
     }
 

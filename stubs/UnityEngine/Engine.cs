@@ -158,14 +158,6 @@ namespace UnityEngine
                 Call(b, "OnApplicationQuit");
             }
         }
-
-        public static void ApplicationPause(bool paused)
-        {
-            foreach (Behaviour b in LiveObjects().SelectMany(g => g.components.OfType<Behaviour>()).ToList())
-            {
-                Call(b, "OnApplicationPause", paused);
-            }
-        }
         #endregion
 
         #region Objects and life cycle
@@ -282,7 +274,7 @@ namespace UnityEngine
                 Disable(b);
                 if (b is MonoBehaviour m)
                 {
-                    StopCoroutines(m, null);
+                    StopCoroutines(m);
                 }
             }
             foreach (Transform child in go.transform.children.ToList())
@@ -435,13 +427,6 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + time });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner, string method)
-        {
-            invokes.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.Owner == owner && i.Method == method);
-
         static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.OrderBy(i => i.Due).ToList())
@@ -465,9 +450,9 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, Coroutine routine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
-            foreach (Coroutine co in coroutines.Where(c => c.owner == owner && (routine == null || c == routine)))
+            foreach (Coroutine co in coroutines.Where(c => c.owner == owner))
             {
                 co.done = true;
             }

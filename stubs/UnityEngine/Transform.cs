@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine's Transform and RectTransform: position, rotation and scale through the parent chain.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
@@ -72,9 +71,6 @@ namespace UnityEngine
         }
 
         public Transform root => parentTransform == null ? this : parentTransform.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -130,20 +126,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float x, float y, float z) => localRot = localRot * Quaternion.Euler(x, y, z);
-
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (string part in n.Split('/'))
-            {
-                t = t.children.Find(c => c.name == part);
-                if (t == null)
-                {
-                    return null;
-                }
-            }
-            return t;
-        }
     }
 
     public class RectTransform : Transform
