@@ -26,8 +26,11 @@ namespace DinoSim.Tests
         public void Dispose()
         {
             Console.SetOut(console);
+            // The scripts threw nothing while the test played.
+            string[] errors = EngineHost.Errors.ToArray();
             EngineHost.Reset();
             Directory.Delete(DataPath, true);
+            Assert.Empty(errors);
         }
 
         protected static GameData Data => GameDataHandler.Instance.GameData;
