@@ -148,10 +148,15 @@ namespace DinoSim.Tests
             Play("wait 3");
             Assert.Contains("Title: Paused", Screen());
             Assert.Equal(left, TimeLeft);
+            Play("tap Sound");
+            Assert.Contains("Sound [SoundOff]", Screen());
+            Assert.Equal(0, Data.SoundPref);
 
             Play("tap Resume", "wait 1");
             Assert.Equal(left - 1, TimeLeft, 1);
             Assert.Contains("buttons: Pause", Screen());
+            // Sound turned off while paused stays off in play.
+            Assert.True(AudioListener.pause);
         }
 
         [Fact]
