@@ -59,15 +59,15 @@ namespace DinoSim.Tests
         }
 
         [Theory]
-        [InlineData(2, "wait 3")]
+        [InlineData(2, "wait 6")]
         [InlineData(2, "tap Share")]
         [InlineData(2, "tap BuyDino2")]
         [InlineData(6, "tap BuyDino6")]
         public void Dino2And6_UnlockByCountdownShareOrPurchase(int dino, string unlock)
         {
-            if (unlock == "wait 3")
+            if (unlock == "wait 6")
             {
-                Data.TimerVehicleUnlock = DateTime.Now.AddSeconds(2).ToString();
+                Data.TimerVehicleUnlock = DateTime.Now.AddSeconds(5).ToString();
             }
             BillingStore.PayNextPurchase();
             Show(dino);
