@@ -46,9 +46,6 @@ public class ServerDataHandler : MonoBehaviour
 
     public ServerBaseData BaseData = new ServerBaseData()
     {
-        Vehicle2UnlockTime = 24,
-        isBannerAdAvailable = true,
-        sixthdinopopup = true,
         // Rate after levels 3, 7 and 11; share after levels 5, 9 and 13.
         RatePopUp = new ServerPopUp()
         {
