@@ -106,9 +106,7 @@ namespace UnityEngine
     public enum ForceMode
     {
         Force = 0,
-        Acceleration = 5,
-        Impulse = 1,
-        VelocityChange = 2
+        Impulse = 1
     }
 
     [System.Flags]
@@ -145,14 +143,8 @@ namespace UnityEngine
                 case ForceMode.Force:
                     velocity += force / mass * Time.fixedDeltaTime;
                     break;
-                case ForceMode.Acceleration:
-                    velocity += force * Time.fixedDeltaTime;
-                    break;
                 case ForceMode.Impulse:
                     velocity += force / mass;
-                    break;
-                case ForceMode.VelocityChange:
-                    velocity += force;
                     break;
             }
         }
@@ -316,7 +308,7 @@ namespace UnityEngine
                     colliders.Add(c);
                 }
             }
-            var present = new HashSet<Collider>(colliders, ReferenceComparer.Instance);
+            var present = new HashSet<Collider>(colliders, ReferenceEqualityComparer.Instance);
 
             var now = new List<ColliderPair>();
             for (int i = 0; i < colliders.Count; i++)
@@ -379,14 +371,6 @@ namespace UnityEngine
 
             public override bool Equals(object o) => o is ColliderPair p && Equals(p);
             public override int GetHashCode() => RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
-        }
-
-        sealed class ReferenceComparer : IEqualityComparer<Collider>
-        {
-            internal static readonly ReferenceComparer Instance = new ReferenceComparer();
-
-            public bool Equals(Collider x, Collider y) => ReferenceEquals(x, y);
-            public int GetHashCode(Collider c) => RuntimeHelpers.GetHashCode(c);
         }
     }
 }
