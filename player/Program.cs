@@ -20,9 +20,11 @@ namespace DinoSimPlayer
             {
                 if (!Execute(line))
                 {
-                    break;
+                    return;
                 }
             }
+            // The end of input quits the application, as quit does.
+            EngineHost.Quit();
         }
 
         /// <summary>

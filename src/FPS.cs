@@ -13,7 +13,7 @@ public class FPS : MonoBehaviour
         style.fontSize = h * 4 / 100;
         style.normal.textColor = Color.white;
         // Average since startup, not current: frames counted so far divided by seconds elapsed.
-        float fps = Time.frameCount / Time.time;
+        float fps = Time.frameCount / Time.unscaledTime;
         string text = string.Format("{0:0} fps", fps);
         GUI.Label(rect, text, style);
     }

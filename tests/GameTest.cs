@@ -20,6 +20,8 @@ namespace DinoSim.Tests
         protected GameTest()
         {
             Console.SetOut(output);
+            // Every test draws the same numbers, so a run can be repeated.
+            UnityEngine.Random.InitState(0);
             Game.Boot(DataPath);
         }
 

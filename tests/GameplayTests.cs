@@ -224,18 +224,24 @@ namespace DinoSim.Tests
             // Farthest first, so that no wreck stands in the next one's line; vehicles blast on the sixth hit.
             var kills = new (Component Unit, float Distance, int Shots, int Score)[]
             {
-                (Alive<Army>(), 42, 5, 150), (Alive<TankVehicle>(), 36, 6, 400), (Alive<JeepVehicle>(), 30, 6, 600),
-                (Alive<HoverHelicopter>(), 24, 6, 950), (Alive<Choper>(), 15, 6, 1450),
+                (Alive<TankVehicle>(), 36, 6, 250), (Alive<JeepVehicle>(), 30, 6, 450),
+                (Alive<HoverHelicopter>(), 24, 6, 800), (Alive<Choper>(), 15, 6, 1300),
             };
             foreach (var kill in kills)
             {
                 Ahead(kill.Unit, kill.Distance);
                 Shoot(kill.Shots);
+                // A downed drone scores once.
+                if (kill.Unit is HoverHelicopter)
+                {
+                    Ahead(kill.Unit, kill.Distance);
+                    Shoot(3);
+                }
                 Assert.Equal(kill.Score, Score);
             }
 
             string screen = Screen();
-            foreach (string row in new[] { "Mission2: 1/5", "Mission3: 1/2", "Mission4: 1/2", "Mission5: 1/1", "Mission6: 1/1" })
+            foreach (string row in new[] { "Mission3: 1/3", "Mission4: 1/3", "Mission5: 1/1", "Mission6: 1/3" })
             {
                 Assert.Contains(row, screen);
             }
@@ -260,6 +266,40 @@ namespace DinoSim.Tests
             Assert.Empty(Object.FindObjectsOfType<Army>().Where(a => a.CompareTag("AIArmy")));
             Assert.Contains("Mission2: 3/3", Screen());
             Assert.Equal("Completed", MissionPanal.Instance.MissionTextOnPage[2].text);
+        }
+
+        [Fact]
+        public void BusyTimedLevelIsCompletedByKillingEnemiesAsTheyCome()
+        {
+            StartLevel(22, 9);
+            Play("tap StartMission");
+            for (int i = 0; i < Level.HumansCount; i++)
+            {
+                TargetManager.Instance.DeathObject(LevelManagerHandler.TargetTypes.Humans);
+            }
+            for (int i = 0; i < Level.VehiclesCount; i++)
+            {
+                TargetManager.Instance.DeathObject(LevelManagerHandler.TargetTypes.Vehicles);
+            }
+            void ShootAll<TUnit>(System.Func<TUnit, float> health, float distance) where TUnit : Component
+            {
+                foreach (TUnit unit in Object.FindObjectsOfType<TUnit>().Where(u => health(u) > 0))
+                {
+                    Ahead(unit, distance);
+                    Shoot(6);
+                }
+            }
+            // Each kill is replaced until the level's count, so all of them come in waves.
+            for (int wave = 0; wave < 12 && !Screen().Contains("Title: Free Cash"); wave++)
+            {
+                Play("wait 6");
+                Dino.Health = 470;
+                ShootAll<TankVehicle>(u => u.health, 36);
+                ShootAll<JeepVehicle>(u => u.health, 30);
+                ShootAll<HoverHelicopter>(u => u.health, 24);
+                ShootAll<Choper>(u => u.health, 15);
+            }
+            Assert.Contains("Title: Free Cash", Screen());
         }
 
         [Fact]

@@ -198,6 +198,38 @@ namespace DinoSim.Tests
         }
 
         [Fact]
+        public void SurvivalLevel_DeadDinoFailsAndTheTimerStops()
+        {
+            StartLevel(12);
+            Play("tap StartMission", "wait 1");
+            PlayerController.Instance.DecreasePlayerHealth(1000);
+            Play("wait 3", "tap ReviveVideo", "wait 1");
+            PlayerController.Instance.DecreasePlayerHealth(1000);
+            Play("wait 3");
+            Assert.Contains("Title: Level Failed", Screen());
+
+            TimeLeft = 0.1f;
+            Play("wait 1");
+            Assert.Contains("Title: Level Failed", Screen());
+            Assert.DoesNotContain("Free Cash", Screen());
+            Assert.Equal(0, Data.CashPref);
+            Assert.Equal(12, Data.UnlockedLevel);
+        }
+
+        [Fact]
+        public void LevelComplete_EnemiesStopFighting()
+        {
+            StartLevel(4);
+            CompleteMission();
+            PlayerController dino = PlayerController.Instance;
+            float health = dino.Health;
+            Object.FindObjectOfType<Army>().transform.position = dino.transform.position + new Vector3(0, 0, 10);
+            Play("wait 8");
+            Assert.Equal(health, dino.Health);
+            Assert.Contains("Title: Free Cash", Screen());
+        }
+
+        [Fact]
         public void FpsDisplay_ShowsFrameTimeAndFpsAlsoWhilePaused()
         {
             Play("wait 1");
@@ -206,6 +238,8 @@ namespace DinoSim.Tests
             Assert.Contains("label: 20.0 ms (50 fps)", Screen());
             Play("tap StartMission", "tap Pause", "wait 1");
             Assert.Contains("label: 20.0 ms (50 fps)", Screen());
+            Play("tap Home", "wait 4");
+            Assert.Contains("label: 50 fps", Screen());
         }
 
         [Theory]
@@ -251,6 +285,18 @@ namespace DinoSim.Tests
             Play("wait 1");
             Assert.Contains("Title: Level Failed", Screen());
             Assert.DoesNotContain("Revive", Screen());
+        }
+
+        [Fact]
+        public void Revive_OfferedAgainAfterRetry()
+        {
+            StartLevel(3);
+            Play("tap StartMission", "wait 1");
+            TimeLeft = 0.1f;
+            Play("wait 1", "tap ReviveVideo", "tap Pause", "tap Retry", "wait 4", "tap StartMission", "wait 1");
+            TimeLeft = 0.1f;
+            Play("wait 1");
+            Assert.Contains("buttons: ReviveWithCash, ReviveVideo, NoThanks", Screen());
         }
 
         [Fact]

@@ -20,7 +20,9 @@ namespace DinoSimPlayer
         static readonly Vector3 RoadStart = new Vector3(20, 0, 0);
 
         // Levels 1-22: humans, vehicles, soldiers, tanks, jeeps, drones, helicopters, seconds.
-        // Levels 12, 16 and 20 are survival levels: only their time counts.
+        // Levels 12, 16 and 20 are survival levels: only their time counts. TargetManager replaces a kill only
+        // while fewer than 5 enemies are active (soldiers come 2 at a time, a drone's wreck stays), so each
+        // level has at most 4 at once and one drone.
         static readonly int[,] Levels =
         {
             { 0, 2, 0, 0, 0, 0, 0, 120 },
@@ -35,16 +37,16 @@ namespace DinoSimPlayer
             { 4, 3, 4, 1, 1, 0, 0, 150 },
             { 4, 4, 4, 1, 2, 0, 0, 150 },
             { 0, 0, 0, 0, 0, 0, 0, 90 },
-            { 4, 4, 4, 2, 2, 1, 0, 180 },
-            { 5, 4, 4, 2, 2, 1, 0, 180 },
-            { 5, 4, 5, 2, 2, 1, 1, 180 },
+            { 4, 4, 4, 2, 2, 0, 0, 180 },
+            { 5, 4, 4, 3, 0, 1, 0, 180 },
+            { 5, 4, 0, 3, 3, 1, 3, 180 },
             { 0, 0, 0, 0, 0, 0, 0, 120 },
-            { 5, 5, 5, 2, 3, 2, 1, 180 },
-            { 6, 5, 5, 3, 3, 2, 1, 180 },
-            { 6, 5, 6, 3, 3, 2, 1, 180 },
+            { 5, 5, 6, 3, 0, 1, 0, 180 },
+            { 6, 5, 6, 0, 3, 0, 3, 180 },
+            { 6, 5, 7, 4, 0, 1, 0, 180 },
             { 0, 0, 0, 0, 0, 0, 0, 150 },
-            { 6, 6, 6, 3, 3, 2, 2, 180 },
-            { 8, 6, 6, 3, 3, 3, 2, 180 },
+            { 6, 6, 0, 4, 4, 1, 4, 180 },
+            { 8, 6, 0, 5, 5, 1, 5, 180 },
         };
 
         public static void Create(GameplayUi ui)
@@ -279,25 +281,17 @@ namespace DinoSimPlayer
             return jeep;
         }
 
-        /// <summary>
-        /// The drone's hits land on its "Hover" body, which has a kinematic body of its own so that a hit
-        /// reports the body rather than the drone's root.
-        /// </summary>
         static GameObject Drone()
         {
             GameObject drone = Build.Prefab("Drone");
             Transform t = drone.transform;
-            GameObject body = Build.Object("Body", t);
             Transform turret = Point("Turret", t, new Vector3(0, 1.5f, 0));
             Transform gun = Point("Gun", turret, new Vector3(0, 0, 1));
             GameObject flash = Build.Add<ParticleSystem>("MuzzelFlash", gun).gameObject;
             GameObject blast = Build.Add<ParticleSystem>("Blast", t).gameObject;
             AudioSource blastAudio = Build.Add<AudioSource>("BlastAudio", t);
 
-            Solid(body, 2.5f, 5, "Hover");
-            Rigidbody rigidbody = drone.AddComponent<Rigidbody>();
-            rigidbody.isKinematic = true;
-            rigidbody.useGravity = false;
+            Solid(drone, 2.5f, 5, "Hover");
             drone.AddComponent<Animator>();
             HoverHelicopter hover = drone.AddComponent<HoverHelicopter>();
             hover.Turret = turret;

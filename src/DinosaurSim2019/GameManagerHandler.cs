@@ -111,6 +111,9 @@ namespace DinosaurSim2019
             ActivatePlayerDino();
             DeactivateButtons();
 
+            // Each attempt starts with its revive offer open.
+            GlobalVaribales.Instance.ResumeShowdOnce = false;
+
             PluginManager.Instance.RequestInterstitial(0);
 
             CoinsTextUpdate();
@@ -248,6 +251,7 @@ namespace DinosaurSim2019
             // CloseFreeCashPage calls back here, and the flag set below makes that second call
             // take the else branch.
             _UIHandler.GamePlayCanvas(false);
+            isGameFinished = true;
 
             if (!ShowFreeCashPageBeforeLevelComplete && PluginManager.Instance.isInternetAvailable)
             {
@@ -324,6 +328,8 @@ namespace DinosaurSim2019
         {
             _UIHandler.GamePlayCanvas(false);
             _UIHandler.LevelFailPage(true);
+            isGameFinished = true;
+            LevelTimeManager.Instance.StartTimer = false;
 
             // Closes the revive page if the fail came from it so the two pages do not overlap.
             if (_UIHandler.ResumePageCanvas.IsActive)

@@ -222,13 +222,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random random = new System.Random(0);
+        static System.Random random = new System.Random();
 
-        // Each fresh world draws the same numbers, so a run can be repeated.
-        static Random()
-        {
-            EngineHost.Resetting += () => random = new System.Random(0);
-        }
+        public static void InitState(int seed) => random = new System.Random(seed);
 
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
         public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
