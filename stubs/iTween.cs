@@ -37,11 +37,6 @@ public class iTween : MonoBehaviour
 
     public static Hashtable Hash(params object[] args)
     {
-        if (args.Length % 2 != 0)
-        {
-            Debug.LogError("Tween Error: Hash requires an even number of arguments!");
-            return null;
-        }
         Hashtable table = new Hashtable(args.Length / 2);
         for (int i = 0; i < args.Length; i += 2)
         {
@@ -97,10 +92,8 @@ public class iTween : MonoBehaviour
         {
             axes[0] = table.ContainsKey("x");
             axes[1] = table.ContainsKey("y");
-            axes[2] = table.ContainsKey("z");
             given.x = axes[0] ? Convert.ToSingle(table["x"]) : given.x;
             given.y = axes[1] ? Convert.ToSingle(table["y"]) : given.y;
-            given.z = axes[2] ? Convert.ToSingle(table["z"]) : given.z;
         }
 
         // The newest tween of a kind on an object replaces the running one.
@@ -190,14 +183,16 @@ public class iTween : MonoBehaviour
         }
     }
 
-    // Robert Penner's curves as iTween has them: 0 gives 0 and 1 gives 1.
+    // Robert Penner's back curves and a spring of this stand-in's own: each gives 0 at 0 and 1 at 1.
     private static float Ease(EaseType type, float t)
     {
         const float s = 1.70158f;
         switch (type)
         {
             case EaseType.spring:
-                return (MathF.Sin(t * MathF.PI * (0.2f + 2.5f * t * t * t)) * MathF.Pow(1f - t, 2.2f) + t) * (1f + 1.2f * (1f - t));
+                // A cosine that dies away: past 1 by about a third, then back under it, then settled.
+                float rest = 1f - t;
+                return 1f - rest * rest * rest * MathF.Cos(3f * MathF.PI * t);
             case EaseType.easeInBack:
                 return t * t * ((s + 1f) * t - s);
             case EaseType.easeOutBack:

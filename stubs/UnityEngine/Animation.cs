@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Animator: records triggers and floats; no clips and no IK pass.
+// Stand-in for the Unity engine's Animator: records triggers; no clips and no IK pass.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,29 +22,13 @@ namespace UnityEngine
         internal const float PlaceholderClipLength = 1f;
         const int KeptTriggers = 64;
 
-        // Lists, not dictionaries, so that Instantiate gives each copy its own.
+        // A list, not a dictionary, so that Instantiate gives each copy its own.
         List<string> triggers = new List<string>();
-        List<string> floatNames = new List<string>();
-        List<float> floatValues = new List<float>();
 
         /// <summary>The most recent triggers set, oldest first (for tests).</summary>
         public IReadOnlyList<string> Triggers => triggers;
 
         public string LastTrigger => triggers.Count > 0 ? triggers[triggers.Count - 1] : null;
-
-        /// <summary>The last value set for each float (for tests).</summary>
-        public IReadOnlyDictionary<string, float> Floats
-        {
-            get
-            {
-                var floats = new Dictionary<string, float>();
-                for (int i = 0; i < floatNames.Count; i++)
-                {
-                    floats[floatNames[i]] = floatValues[i];
-                }
-                return floats;
-            }
-        }
 
         public void SetTrigger(string name)
         {
@@ -57,16 +41,6 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value)
         {
-            int i = floatNames.IndexOf(name);
-            if (i < 0)
-            {
-                floatNames.Add(name);
-                floatValues.Add(value);
-            }
-            else
-            {
-                floatValues[i] = value;
-            }
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();

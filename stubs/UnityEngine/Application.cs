@@ -8,7 +8,6 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
         ReachableViaLocalAreaNetwork
     }
 
@@ -61,11 +60,6 @@ namespace UnityEngine
             System.Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            System.Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             System.Console.WriteLine("Error: " + message);
@@ -96,14 +90,7 @@ namespace UnityEngine
     public enum TextAnchor
     {
         UpperLeft,
-        UpperCenter,
-        UpperRight,
-        MiddleLeft,
-        MiddleCenter,
-        MiddleRight,
-        LowerLeft,
-        LowerCenter,
-        LowerRight
+        UpperCenter
     }
 
     public class GUIStyleState

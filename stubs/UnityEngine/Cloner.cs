@@ -14,32 +14,9 @@ namespace UnityEngine
     {
         static readonly Type[] engineBases = { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform) };
 
-        internal static T Instantiate<T>(T original) where T : Object
+        internal static GameObject Instantiate(GameObject source)
         {
-            if (original is GameObject g)
-            {
-                return (T)(Object)Clone(g, null, g.transform.localPosition, g.transform.localRotation);
-            }
-            if (original is Component c)
-            {
-                var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-                Clone(c.gameObject, map, c.transform.localPosition, c.transform.localRotation);
-                return (T)map[c];
-            }
-            var copy = (T)Activator.CreateInstance(original.GetType(), true);
-            CopyFields(original, copy, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
-            copy.name = original.name + "(Clone)";
-            return copy;
-        }
-
-        internal static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, position, rotation);
-        }
-
-        static GameObject Clone(GameObject source, Dictionary<object, object> map, Vector3 position, Quaternion rotation)
-        {
-            map = map ?? new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+            var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             GameObject root = Create(source, null, map);
             root.name = source.name + "(Clone)";
             foreach (var pair in map.ToList())
@@ -49,8 +26,6 @@ namespace UnityEngine
                     CopyFields(from, pair.Value, map);
                 }
             }
-            root.transform.localPosition = position;
-            root.transform.localRotation = rotation;
             if (root.Live && root.activeInHierarchy)
             {
                 EngineHost.Activate(root);

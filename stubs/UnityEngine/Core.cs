@@ -40,13 +40,7 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Cloner.Instantiate(original);
-
-        public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
-        {
-            GameObject clone = Cloner.Instantiate(original, position, rotation);
-            return clone;
-        }
+        public static GameObject Instantiate(GameObject original) => Cloner.Instantiate(original);
 
         public static void Destroy(Object obj, float t = 0f) => EngineHost.ScheduleDestroy(obj, t);
 
@@ -173,7 +167,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInParent<T>()
@@ -202,8 +195,6 @@ namespace UnityEngine
             }
         }
 
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-
         public static GameObject Find(string name)
         {
             return EngineHost.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -230,11 +221,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public bool CompareTag(string t) => go.CompareTag(t);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component

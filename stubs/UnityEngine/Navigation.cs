@@ -29,12 +29,6 @@ namespace UnityEngine.AI
 
         public bool isOnNavMesh => enabled;
 
-        public Vector3 destination
-        {
-            get { return hasDestination ? target : transform.position; }
-            set { SetDestination(value); }
-        }
-
         public float remainingDistance => hasDestination ? Flat(target - transform.position).magnitude : 0f;
 
         public bool SetDestination(Vector3 target)

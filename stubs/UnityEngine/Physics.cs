@@ -100,7 +100,6 @@ namespace UnityEngine
 
         public CharacterController controller { get; }
         public Collider collider { get; }
-        public GameObject gameObject => collider.gameObject;
     }
 
     public enum ForceMode
@@ -112,14 +111,9 @@ namespace UnityEngine
     [System.Flags]
     public enum RigidbodyConstraints
     {
-        None = 0,
         FreezePositionX = 2,
         FreezePositionY = 4,
         FreezePositionZ = 8,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64,
-        FreezePosition = 14,
         FreezeRotation = 112,
         FreezeAll = 126
     }

@@ -7,11 +7,7 @@ namespace UnityEngine.SocialPlatforms
 {
     public interface ILocalUser
     {
-        bool authenticated { get; }
-
         void Authenticate(Action<bool> callback);
-
-        void Authenticate(Action<bool, string> callback);
     }
 }
 
@@ -21,27 +17,13 @@ namespace UnityEngine
     {
         private class LocalUser : ILocalUser
         {
-            public bool authenticated { get; private set; }
-
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 System.Console.WriteLine("Social: signed in");
                 if (callback != null)
                 {
                     callback(true);
                 }
-            }
-
-            public void Authenticate(Action<bool, string> callback)
-            {
-                Authenticate(success =>
-                {
-                    if (callback != null)
-                    {
-                        callback(success, null);
-                    }
-                });
             }
         }
 

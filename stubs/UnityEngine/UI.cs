@@ -27,11 +27,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
@@ -87,29 +82,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    // Always present; the player marks which fingers touch the UI (-1 is the mouse).
+    // Always present; no finger is over the UI, as the player's drags are off it.
     public class EventSystem
     {
-        private readonly HashSet<int> fingersOverUI = new HashSet<int>();
-
-        static EventSystem()
-        {
-            EngineHost.Resetting += () => current = new EventSystem();
-        }
-
-        public static EventSystem current { get; private set; } = new EventSystem();
-
-        public void SetPointerOverUI(int fingerId, bool over)
-        {
-            if (over)
-            {
-                fingersOverUI.Add(fingerId);
-            }
-            else
-            {
-                fingersOverUI.Remove(fingerId);
-            }
-        }
+        public static EventSystem current { get; } = new EventSystem();
 
         public bool IsPointerOverGameObject()
         {
@@ -118,7 +94,7 @@ namespace UnityEngine.EventSystems
 
         public bool IsPointerOverGameObject(int pointerId)
         {
-            return fingersOverUI.Contains(pointerId);
+            return false;
         }
     }
 }
