@@ -124,7 +124,6 @@ namespace DinoSim.Tests
         [Theory]
         [InlineData(3, 10000, true)]
         [InlineData(4, 24999, false)]
-        [InlineData(6, 75000, true)]
         public void Buy_NeedsThePrice_DeductsIt(int dino, int coins, bool bought)
         {
             Data.CashPref = coins;

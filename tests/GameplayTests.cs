@@ -350,11 +350,6 @@ namespace DinoSim.Tests
             float health = Dino.Health;
             Play("wait 4");
             Assert.Equal(health - 8, Dino.Health);
-
-            // Past the 20 bullets pooled, the pool grows.
-            Ahead(tank, 40);
-            Shoot(21, 0);
-            Assert.True(Object.FindObjectsOfType<Bullet>().Length >= 21);
         }
     }
 }

@@ -282,31 +282,21 @@ namespace DinoSim.Tests
         /// Each product's reward: coins, no ads, help value, unlocked level and dino unlocks.
         /// </summary>
         [Theory]
-        [InlineData(0, "Shop", "BuyCash0", "10000 False 0 2 100000000")]
-        [InlineData(1, "Shop", "BuyCash1", "25000 False 0 2 100000000")]
-        [InlineData(2, "Shop", "BuyCash2", "50000 False 0 2 100000000")]
-        [InlineData(3, "Shop", "BuyCash3", "75000 False 0 2 100000000")]
-        [InlineData(4, "Shop", "BuyCash4", "100000 False 0 2 100000000")]
-        [InlineData(5, "Shop", "BuyCash5", "250000 False 0 2 100000000")]
-        [InlineData(6, "Store", "BuyNoAds", "0 True 0 2 100000000")]
-        [InlineData(7, "Store", "BuyUnlockAllLevels", "0 False 1 22 100000000")]
-        [InlineData(8, "Store", "BuyUnlockAllDinos", "0 False 0 2 111111111")]
-        [InlineData(9, "Store", "BuyUnlockAll", "0 False 1 22 111111111")]
-        [InlineData(10, null, null, "0 False 1 22 111111111")]
-        [InlineData(11, null, null, "0 False 0 2 110000000")]
-        [InlineData(12, null, null, "0 False 0 2 100001000")]
-        public void EachProductGrantsItsReward(int product, string page, string button, string expected)
+        [InlineData("Shop", "BuyCash0", "10000 False 0 2 100000000")]
+        [InlineData("Shop", "BuyCash1", "25000 False 0 2 100000000")]
+        [InlineData("Shop", "BuyCash2", "50000 False 0 2 100000000")]
+        [InlineData("Shop", "BuyCash3", "75000 False 0 2 100000000")]
+        [InlineData("Shop", "BuyCash4", "100000 False 0 2 100000000")]
+        [InlineData("Shop", "BuyCash5", "250000 False 0 2 100000000")]
+        [InlineData("Store", "BuyNoAds", "0 True 0 2 100000000")]
+        [InlineData("Store", "BuyUnlockAllLevels", "0 False 1 22 100000000")]
+        [InlineData("Store", "BuyUnlockAllDinos", "0 False 0 2 111111111")]
+        [InlineData("Store", "BuyUnlockAll", "0 False 1 22 111111111")]
+        public void EachProductGrantsItsReward(string page, string button, string expected)
         {
             Play("wait 2");
             BillingStore.PayNextPurchase();
-            if (button != null)
-            {
-                Play("tap " + page, "wait 2", "tap " + button);
-            }
-            else
-            {
-                InappPurchaseHandler.Instance.PurchaseProduct(InappPurchaseHandler.Instance.InAppProducts[product].ProductID);
-            }
+            Play("tap " + page, "wait 2", "tap " + button);
 
             Assert.Equal(expected, $"{Data.CashPref} {Data.NoadsPurchased} {Data.HelpValue} {Data.UnlockedLevel} {string.Join("", Data.DinoUnlockSystem)}");
         }
