@@ -138,7 +138,7 @@ namespace DinoSim.Tests
         [Fact]
         public void GunDinoShootsTankAndIsToldToUpgradeForHelicopter()
         {
-            StartLevel(15, 5);
+            StartLevel(13, 5);
             Play("wait 1");
             TankVehicle tank = Alive<TankVehicle>();
             Choper helicopter = Alive<Choper>();
@@ -224,8 +224,8 @@ namespace DinoSim.Tests
             // Farthest first, so that no wreck stands in the next one's line; vehicles blast on the sixth hit.
             var kills = new (Component Unit, float Distance, int Shots, int Score)[]
             {
-                (Alive<TankVehicle>(), 36, 6, 250), (Alive<JeepVehicle>(), 30, 6, 450),
-                (Alive<HoverHelicopter>(), 24, 6, 800), (Alive<Choper>(), 15, 6, 1300),
+                (Alive<Army>(), 42, 5, 150), (Alive<TankVehicle>(), 36, 6, 400), (Alive<JeepVehicle>(), 30, 6, 600),
+                (Alive<HoverHelicopter>(), 24, 6, 950),
             };
             foreach (var kill in kills)
             {
@@ -241,7 +241,7 @@ namespace DinoSim.Tests
             }
 
             string screen = Screen();
-            foreach (string row in new[] { "Mission3: 1/3", "Mission4: 1/3", "Mission5: 1/1", "Mission6: 1/3" })
+            foreach (string row in new[] { "Mission2: 1/1", "Mission3: 1/5", "Mission4: 1/5", "Mission5: 1/1" })
             {
                 Assert.Contains(row, screen);
             }
@@ -289,17 +289,18 @@ namespace DinoSim.Tests
                     Shoot(6);
                 }
             }
-            // Each kill is replaced until the level's count, so all of them come in waves.
+            // Each kill is replaced until the level's count, also while the last wave's wrecks stand.
             for (int wave = 0; wave < 12 && !Screen().Contains("Title: Free Cash"); wave++)
             {
-                Play("wait 6");
+                Play("wait 4");
                 Dino.Health = 470;
                 ShootAll<TankVehicle>(u => u.health, 36);
                 ShootAll<JeepVehicle>(u => u.health, 30);
-                ShootAll<HoverHelicopter>(u => u.health, 24);
                 ShootAll<Choper>(u => u.health, 15);
             }
             Assert.Contains("Title: Free Cash", Screen());
+            // Each kill scored once: humans, cars, tanks, jeeps and helicopters.
+            Assert.Equal(8 * 100 + 6 * 50 + 6 * 250 + 6 * 200 + 6 * 500, Score);
         }
 
         [Fact]

@@ -21,8 +21,9 @@ namespace DinoSimPlayer
 
         // Levels 1-22: humans, vehicles, soldiers, tanks, jeeps, drones, helicopters, seconds.
         // Levels 12, 16 and 20 are survival levels: only their time counts. TargetManager replaces a kill only
-        // while fewer than 5 enemies are active (soldiers come 2 at a time, a drone's wreck stays), so each
-        // level has at most 4 at once and one drone.
+        // while fewer than 5 enemies are active, wrecks counted: from level 13 on at most 4 at once, where 2
+        // soldiers count 4 and a helicopter 2 (their wrecks stay 5 s, beside the replacement) and each drone 1
+        // (its wreck stays).
         static readonly int[,] Levels =
         {
             { 0, 2, 0, 0, 0, 0, 0, 120 },
@@ -37,16 +38,16 @@ namespace DinoSimPlayer
             { 4, 3, 4, 1, 1, 0, 0, 150 },
             { 4, 4, 4, 1, 2, 0, 0, 150 },
             { 0, 0, 0, 0, 0, 0, 0, 90 },
-            { 4, 4, 4, 2, 2, 0, 0, 180 },
-            { 5, 4, 4, 3, 0, 1, 0, 180 },
-            { 5, 4, 0, 3, 3, 1, 3, 180 },
+            { 4, 4, 0, 3, 3, 0, 3, 180 },
+            { 5, 4, 0, 4, 4, 2, 0, 180 },
+            { 5, 4, 1, 5, 5, 1, 0, 180 },
             { 0, 0, 0, 0, 0, 0, 0, 120 },
-            { 5, 5, 6, 3, 0, 1, 0, 180 },
-            { 6, 5, 6, 0, 3, 0, 3, 180 },
-            { 6, 5, 7, 4, 0, 1, 0, 180 },
+            { 5, 5, 0, 4, 4, 0, 4, 180 },
+            { 6, 5, 0, 5, 5, 2, 0, 180 },
+            { 6, 5, 1, 6, 6, 1, 0, 180 },
             { 0, 0, 0, 0, 0, 0, 0, 150 },
-            { 6, 6, 0, 4, 4, 1, 4, 180 },
-            { 8, 6, 0, 5, 5, 1, 5, 180 },
+            { 6, 6, 0, 5, 5, 0, 5, 180 },
+            { 8, 6, 0, 6, 6, 0, 6, 180 },
         };
 
         public static void Create(GameplayUi ui)
