@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using DinoSimPlayer;
+using DinosaurSim2019;
 using UnityEngine;
 using Xunit;
 
@@ -51,6 +52,17 @@ namespace DinoSim.Tests
         }
 
         protected string Screen() => Game.Screen();
+
+        /// <summary>
+        /// Counts these kills as the killed units would report them.
+        /// </summary>
+        protected static void Kill(params LevelManagerHandler.TargetTypes[] targets)
+        {
+            foreach (LevelManagerHandler.TargetTypes target in targets)
+            {
+                TargetManager.Instance.DeathObject(target);
+            }
+        }
 
         /// <summary>
         /// Quits, saving the data, and starts again on the same save folder.

@@ -273,14 +273,8 @@ namespace DinoSim.Tests
         {
             StartLevel(22, 9);
             Play("tap StartMission");
-            for (int i = 0; i < Level.HumansCount; i++)
-            {
-                TargetManager.Instance.DeathObject(LevelManagerHandler.TargetTypes.Humans);
-            }
-            for (int i = 0; i < Level.VehiclesCount; i++)
-            {
-                TargetManager.Instance.DeathObject(LevelManagerHandler.TargetTypes.Vehicles);
-            }
+            Kill(Enumerable.Repeat(LevelManagerHandler.TargetTypes.Humans, Level.HumansCount).ToArray());
+            Kill(Enumerable.Repeat(LevelManagerHandler.TargetTypes.Vehicles, Level.VehiclesCount).ToArray());
             void ShootAll<TUnit>(System.Func<TUnit, float> health, float distance) where TUnit : Component
             {
                 foreach (TUnit unit in Object.FindObjectsOfType<TUnit>().Where(u => health(u) > 0))

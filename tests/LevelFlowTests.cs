@@ -13,14 +13,6 @@ namespace DinoSim.Tests
     /// </summary>
     public class LevelFlowTests : GameTest
     {
-        static void Kill(params T[] targets)
-        {
-            foreach (T target in targets)
-            {
-                TargetManager.Instance.DeathObject(target);
-            }
-        }
-
         static float TimeLeft
         {
             get => LevelTimeManager.Instance.TargetTime;
