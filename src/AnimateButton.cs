@@ -5,6 +5,13 @@ using UnityEngine;
 /// </summary>
 public class AnimateButton : MonoBehaviour
 {
+    Vector3 restScale;
+
+    private void Awake()
+    {
+        restScale = transform.localScale;
+    }
+
     /// <summary>
     /// Pulses the scale from 1.15 back and forth for as long as the button is enabled.
     /// </summary>
@@ -16,7 +23,9 @@ public class AnimateButton : MonoBehaviour
 
     private void OnDisable()
     {
-        // Stops the looping tween so it does not continue while the button is hidden.
+        // Stops the looping tween so it does not continue while the button is hidden, and puts
+        // back the rest scale that the next pulse starts from.
         iTween.Stop(gameObject);
+        transform.localScale = restScale;
     }
 }

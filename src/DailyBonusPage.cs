@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Daily bonus screen: one claim per day or more since the last claim, following a day count saved
@@ -128,10 +129,10 @@ public class DailyBonusPage : MonoBehaviour
     public void StartTimer()
     {
 
-        // Stores local time as a culture-formatted string; GetFromLastTimer parses it back with
-        // the current culture.
+        // Stores local time in the invariant culture's format; GetFromLastTimer parses it back with
+        // the same culture, so a change of locale keeps it readable.
         lasttime = System.DateTime.Now;
-        GameDataHandler.Instance.GameData.DailyBonusTime = lasttime.ToString();
+        GameDataHandler.Instance.GameData.DailyBonusTime = lasttime.ToString(CultureInfo.InvariantCulture);
 
     }
 
@@ -147,7 +148,7 @@ public class DailyBonusPage : MonoBehaviour
         {
             Debug.Log(GameDataHandler.Instance.GameData.DailyBonusTime + " :: Time");
             LastTime = GameDataHandler.Instance.GameData.DailyBonusTime;
-            DateTime OldTime = DateTime.Parse(LastTime);
+            DateTime OldTime = DateTime.Parse(LastTime, CultureInfo.InvariantCulture);
             InGameTime = System.DateTime.Now - OldTime;
         }
         else
@@ -183,11 +184,9 @@ public class DailyBonusPage : MonoBehaviour
             else if (inGameTime.Days >= 1)
             {
                 // The stored count is one past the last claimed index. With a count of 2, button 2
-                // (day 3) opens and the count becomes 3. The count advances when shown, not when
-                // claimed.
+                // (day 3) opens, and claiming it makes the count 3.
                 int DayIndex = GameDataHandler.Instance.GameData.DailyBonusDayCount;
                 Debug.Log("Day Index" + DayIndex);
-                GameDataHandler.Instance.GameData.DailyBonusDayCount = DayIndex + 1;
                 SetCliamButton(DayIndex);
                 openThis = true;
             }
@@ -206,6 +205,7 @@ public class DailyBonusPage : MonoBehaviour
         
         // Claiming resets the 24-hour wait from now.
         StartTimer();
+        GameDataHandler.Instance.GameData.DailyBonusDayCount = index + 1;
         GlobalVaribales.Instance.AddCash(DailyCashAmount[index], false);
         ClaimButtons[index].interactable = false;
         Close();

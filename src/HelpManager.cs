@@ -90,7 +90,7 @@ public class HelpManager : MonoBehaviour
         {
             Arrow.gameObject.SetActive(true);
             // Keeps the existing x and y values of the rotation and sets only the z angle.
-            Arrow.transform.rotation = Quaternion.Euler(Arrow.transform.rotation.x, Arrow.transform.rotation.y, helpProperties[_helpcount].ArrowRotation);
+            Arrow.transform.rotation = Quaternion.Euler(Arrow.transform.rotation.eulerAngles.x, Arrow.transform.rotation.eulerAngles.y, helpProperties[_helpcount].ArrowRotation);
             Arrow.transform.localPosition = helpProperties[_helpcount].IntialArrowPosition;
             // Ignores time scale so the arrow keeps moving while a tutorial step has paused the
             // game.

@@ -8,6 +8,7 @@ public class MenuDinoIntro : MonoBehaviour
     AudioSource DoorSource;
     void Start()
     {
+        Anim = Dinosuar.GetComponent<Animator>();
         Invoke("CheckForLevelSelection", 1f);
     }
 

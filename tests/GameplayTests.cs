@@ -122,8 +122,9 @@ namespace DinoSim.Tests
             Play("key B");
             Assert.Equal("BuildingCrash", Dino.GetComponent<Animator>().LastTrigger);
 
+            // B with a car in reach, no building, only plays the crash.
             StandBefore(CarOnRoad());
-            Play("wait 0.1", "tap Throw", "wait 1");
+            Play("wait 0.1", "key B", "tap Throw", "wait 1");
             Assert.True(HandyView);
             Play("wait 1.5");
             Assert.False(HandyView);
@@ -208,6 +209,11 @@ namespace DinoSim.Tests
             AICarController braking = CarOnRoad();
             StandBefore(braking);
             Vector3 stopped = braking.transform.position;
+            // The kiosk in front of the car as well, then back: the dino still stops the car.
+            Transform building = GameObject.Find("Building").transform;
+            building.position = stopped + new Vector3(3, 0, -3);
+            Play("wait 0.5");
+            building.position = kiosk;
             Play("wait 1");
             Assert.Equal(stopped, braking.transform.position);
             Dino.transform.position = Vector3.zero;
@@ -266,6 +272,12 @@ namespace DinoSim.Tests
             Assert.Empty(Object.FindObjectsOfType<Army>().Where(a => a.CompareTag("AIArmy")));
             Assert.Contains("Mission2: 3/3", Screen());
             Assert.Equal("Completed", MissionPanal.Instance.MissionTextOnPage[2].text);
+
+            // The dead lie still until the pool takes them back.
+            Play("tap StartMission", "wait 0.5");
+            Army[] dead = Object.FindObjectsOfType<Army>();
+            Assert.NotEmpty(dead);
+            Assert.All(dead, a => Assert.Equal("Dead", a.GetComponent<Animator>().LastTrigger));
         }
 
         [Fact]
@@ -356,6 +368,28 @@ namespace DinoSim.Tests
             Assert.Equal(100, tank.health);
             Assert.Equal(80, jeep.health);
             Assert.Equal(100, drone.health);
+        }
+
+        [Fact]
+        public void ShootersFireNothingWhileEveryBulletIsInFlight()
+        {
+            StartLevel(15, 9);
+            Play("wait 1");
+            ObjectPooler.Instance.itemsToPool.ForEach(item => item.shouldExpand = false);
+            foreach (string tag in new[] { "Bullet", "HumanBullet" })
+            {
+                for (GameObject bullet; (bullet = ObjectPooler.Instance.GetPooledObject(tag)) != null;)
+                {
+                    bullet.SetActive(true);
+                    bullet.GetComponent<Bullet>().enabled = false;
+                }
+            }
+            Ahead(Alive<Army>(), 15);
+            Ahead(Alive<JeepVehicle>(), 20);
+            float health = Dino.Health;
+            Play("tap StartMission");
+            Shoot(1, 3);
+            Assert.Equal(health, Dino.Health);
         }
 
         [Fact]

@@ -59,7 +59,10 @@ namespace DinoSim.Tests
             Assert.Contains("Mission0: 1/3", Screen());
             Assert.Contains("ScorePopup: +100", Screen());
 
-            Kill(T.Humans, T.Humans, T.Vehicles, T.Vehicles);
+            // A human past the target leaves its row completed.
+            Kill(T.Humans, T.Humans, T.Humans);
+            Assert.Equal("Completed", MissionPanal.Instance.MissionTextOnPage[0].text);
+            Kill(T.Vehicles, T.Vehicles);
             Play("wait 1");
             Assert.Contains("Mission1: 2/2", Screen());
             Assert.DoesNotContain("Title: Free Cash", Screen());

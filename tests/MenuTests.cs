@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Services;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,9 @@ namespace DinoSim.Tests
 
             Assert.Contains("Coins: 250", Screen());
             Assert.Contains("buttons: Play, Settings, Store, Shop", Screen());
+            // The intro's animation event stops the dino's walk.
+            GameObject.Find("MenuDinoIntro").SendMessage("DisableWalk");
+            Assert.Equal("Idle", GameObject.Find("Dinosaur").GetComponent<Animator>().LastTrigger);
         }
 
         [Fact]
@@ -52,12 +56,27 @@ namespace DinoSim.Tests
             Assert.Equal(1500, Data.CashPref);
             Assert.Equal(1, Data.DailyBonusDayCount);
             Assert.NotEqual("", Data.DailyBonusTime);
+
+            // A claim an hour ago still reads after the phone's locale changes.
+            Data.DailyBonusTime = DateTime.Now.AddHours(-1).ToString();
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Restart();
+                Play("wait 3");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.DoesNotContain("ClaimDay", Screen());
         }
 
         [Theory]
         [InlineData(2, 25, 1500, 3)]
         [InlineData(2, 23, 0, 2)]
-        [InlineData(6, 25, 3500, 6)]
+        [InlineData(6, 25, 3500, 7)]
         public void DailyBonusOffersOneDayByCount(int dayCount, int hoursSinceClaim, int cash, int newDayCount)
         {
             RestartWith(d =>
@@ -66,7 +85,10 @@ namespace DinoSim.Tests
                 d.DailyBonusTime = DateTime.Now.AddHours(-hoursSinceClaim).ToString();
             });
 
-            // Only the offered day's button is interactable, and a claim closes the page.
+            // A launch without a claim keeps the day; only the offered day's button is interactable,
+            // and a claim closes the page.
+            Play("wait 3");
+            Restart();
             Play("wait 3", "tap ClaimDay1", "tap ClaimDay2", "tap ClaimDay3", "tap ClaimDay4", "tap ClaimDay5",
                 "tap ClaimDay6", "tap ClaimDay7");
 

@@ -105,6 +105,7 @@ namespace DinoSimPlayer
             MenuDinoIntro intro = Build.Add<MenuDinoIntro>("MenuDinoIntro");
             AudioSource footSteps = Build.Audio("Dinosaur", intro.transform);
             MenuDino dino = footSteps.gameObject.AddComponent<MenuDino>();
+            dino.gameObject.AddComponent<Animator>();
             Build.Set(dino, "stepSounds", Build.Clips("DinoStep", 2));
             Build.Set(dino, "DinoRoar", Build.Clip("DinoRoar", 2f));
             Build.Set(dino, "DinoAudioSource", Build.Add<AudioSource>("RoarSource", dino.transform));

@@ -175,10 +175,11 @@ namespace DinosaurSim2019
             {
                 bullet = ObjectPooler.Instance.GetPooledObject("HumanBullet");
 
-                if (bullet != null)
+                if (bullet == null)
                 {
-                    bullet.SetActive(true);
+                    return;
                 }
+                bullet.SetActive(true);
 
                 // The bullet leaves the gun position and is unparented from the pool so it moves
                 // in world space.
@@ -235,6 +236,8 @@ namespace DinosaurSim2019
             if (health == 0 && !isDead)
             {
                 isDead = true;
+                // The agent stops, so Update leaves the body lying until the pool takes it back.
+                navMeshAgent.enabled = false;
                 if (healthbar) healthbar.SetActive(false);
                 animator.SetTrigger("Dead");
                 DestroyThis();

@@ -44,7 +44,7 @@ namespace DinosaurSim2019
         void Awake()
         {
             // The agent is added only if a NavMesh point lies within 500 units. Without one,
-            // navMeshAgent stays null and LateUpdate fails on navMeshAgent.enabled.
+            // navMeshAgent stays null and LateUpdate returns at once.
             if (NavMesh.SamplePosition(transform.position, out closeHitPosition, 500f, 1))
             {
                 transform.position = closeHitPosition.position;
@@ -98,7 +98,7 @@ namespace DinosaurSim2019
             if (!Player)
                 return;
 
-            if (!navMeshAgent.enabled) return;
+            if (!navMeshAgent || !navMeshAgent.enabled) return;
             if (Blasted) return;
 
             PlayerLookAtPosition = Player.position;
@@ -145,12 +145,12 @@ namespace DinosaurSim2019
             }
 
             // Damage and destruction happen on separate hits: the hit that drops health to 0 or
-            // below only subtracts, and the next hit blows it up.
+            // below only subtracts, and the next hit blows it up once.
             if (health > 0)
             {
                 health -= damage;
             }
-            else if (health <= 0)
+            else if (health <= 0 && !Blasted)
             {
                 BlastVehicle();
             }

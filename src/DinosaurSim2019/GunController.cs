@@ -65,10 +65,11 @@ namespace DinosaurSim2019
                 if (ObjectPooler.Instance)
                 {
                     bullet = ObjectPooler.Instance.GetPooledObject("Bullet");
-                    if (bullet != null)
+                    if (bullet == null)
                     {
-                        bullet.SetActive(true);
+                        return;
                     }
+                    bullet.SetActive(true);
                     // Flash and position are set after activation, so the bullet starts at the
                     // muzzle used for this shot.
                     bullet.transform.position = GetMusscleFlash();

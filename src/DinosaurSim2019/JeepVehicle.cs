@@ -159,11 +159,12 @@ namespace DinosaurSim2019
             if (ObjectPooler.Instance)
             {
                 bullet = ObjectPooler.Instance.GetPooledObject("Bullet");
-                if (bullet != null)
+                if (bullet == null)
                 {
-                    //Activating Bullet In The Scene
-                    bullet.SetActive(true);
+                    return;
                 }
+                //Activating Bullet In The Scene
+                bullet.SetActive(true);
                 bullet.transform.position = GetMusscleFlash();
 
                 bullet.transform.parent = null;

@@ -375,7 +375,7 @@ namespace DinosaurSim2019
         public void CrashBuilding() // this method executeable when you use crash button ( ui button )
         {
             _animator.SetTrigger("BuildingCrash");
-            if (_ObjectCrash.Object) _ObjectCrash.Object.GetComponent<Buliding>().PlayAnim();
+            if (_ObjectCrash.Object && _ObjectCrash.Object.GetComponent<Buliding>()) _ObjectCrash.Object.GetComponent<Buliding>().PlayAnim();
         }
 
         /// <summary>
@@ -645,6 +645,8 @@ namespace DinosaurSim2019
         {
             if (DinoAudioSource)
             {
+                // A pending idle loop from an eat, throw or crash clip would replace this sound.
+                CancelInvoke("PlayDinoIdleLoop");
                 IdleDelay = UnityEngine.Random.Range(0, IntialDinosRoars.Length);
                 DinoAudioSource.clip = IntialDinosRoars[IdleDelay];
                 DinoAudioSource.loop = false;

@@ -113,10 +113,9 @@ namespace DinosaurSim2019
                 TurretBase.transform.LookAt(Player.position);
                 turretRotation = TurretBase.rotation;
 
-                // Keeping the old x and z limits the turret base to turning around its vertical
-                // axis.
-                turretRotation.x = turretRotationPrevious.x;
-                turretRotation.z = turretRotationPrevious.z;
+                // Keeping the old x and z angles limits the turret base to turning around its
+                // vertical axis.
+                turretRotation = Quaternion.Euler(turretRotationPrevious.eulerAngles.x, turretRotation.eulerAngles.y, turretRotationPrevious.eulerAngles.z);
                 // Blends 5 times deltaTime per frame, about 8% at 60 fps, for smooth turning.
                 TurretBase.rotation = Quaternion.Slerp(turretRotationPrevious, turretRotation, 5 * Time.deltaTime);
 

@@ -180,7 +180,7 @@ namespace DinosaurSim2019
 				missionPanal.MissionTexts [(int)targetDetails.targetType].text = targetDetails.collectedCount.ToString () + '/' + targetDetails.targetCount.ToString ();
 			}
 
-			if (targetDetails.collectedCount != targetDetails.targetCount) 
+			if (targetDetails.collectedCount < targetDetails.targetCount) 
 			{
 				missionPanal.MissionCountTextsOnPage [(int)targetDetails.targetType].text = targetDetails.collectedCount.ToString () + '/' + targetDetails.targetCount.ToString ();
 				switch (targetDetails.targetType) 

@@ -251,6 +251,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public void Invoke(string methodName, float time) => EngineHost.AddInvoke(this, methodName, time);
+        public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
         public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
         public static void print(object message) => Debug.Log(message);
     }

@@ -427,6 +427,11 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { Owner = owner, Method = method, Due = Time.time + time });
         }
 
+        internal static void CancelInvoke(MonoBehaviour owner, string method)
+        {
+            invokes.RemoveAll(i => i.Owner == owner && i.Method == method);
+        }
+
         static void RunInvokes()
         {
             foreach (InvokeEntry entry in invokes.OrderBy(i => i.Due).ToList())

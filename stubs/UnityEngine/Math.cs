@@ -98,6 +98,22 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
+        /// <summary>
+        /// The angles that Euler turns back into this rotation, each from 0 to 360.
+        /// </summary>
+        public Vector3 eulerAngles
+        {
+            get
+            {
+                float ex = (float)Math.Asin(Mathf.Clamp(2f * (w * x - y * z), -1f, 1f));
+                float ey = (float)Math.Atan2(2f * (x * z + w * y), 1f - 2f * (x * x + y * y));
+                float ez = (float)Math.Atan2(2f * (x * y + w * z), 1f - 2f * (x * x + z * z));
+                return new Vector3(Angle(ex), Angle(ey), Angle(ez));
+            }
+        }
+
+        static float Angle(float radians) => (radians / Mathf.Deg2Rad + 360f) % 360f;
+
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace DinosaurSim2019.AI
@@ -9,6 +10,7 @@ namespace DinosaurSim2019.AI
     public class CarObstacleHandler : MonoBehaviour
     {
         AICarController m_aicarcontroller;
+        readonly List<Collider> obstacles = new List<Collider>();
 
         void Awake()
         {
@@ -27,6 +29,7 @@ namespace DinosaurSim2019.AI
             if (other.gameObject == m_aicarcontroller.gameObject)
                 return;
 
+            obstacles.Add(other);
             m_aicarcontroller.brake = true;
 
         }
@@ -42,10 +45,15 @@ namespace DinosaurSim2019.AI
             if (other.gameObject == m_aicarcontroller.gameObject)
                 return;
 
-            // Any qualifying exit clears the brake, even if another obstacle is still inside the
-            // trigger.
-            m_aicarcontroller.brake = false;
+            // The brake stays on while another obstacle, still active, is inside the trigger.
+            obstacles.Remove(other);
+            m_aicarcontroller.brake = obstacles.Exists(o => o && o.gameObject.activeInHierarchy);
 
+        }
+
+        void OnDisable()
+        {
+            obstacles.Clear();
         }
 
     }
