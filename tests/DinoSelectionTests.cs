@@ -7,7 +7,7 @@ using Xunit;
 namespace DinoSim.Tests
 {
     /// <summary>
-    /// Dino selection (jobs 10-14): browsing, unlocking, the discount popup and starting a level.
+    /// Dino selection: browsing, unlocking, the discount popup and starting a level.
     /// </summary>
     public class DinoSelectionTests : GameTest
     {

@@ -7,7 +7,7 @@ using Xunit;
 namespace DinoSim.Tests
 {
     /// <summary>
-    /// Gameplay jobs 15-21, then their rules: score and kill counting, a car scoring once, upgrade gates, bullet pools.
+    /// Gameplay: moving, eating, throwing and crashing, shooting, enemies and city life, then their rules: score and kill counting, a car scoring once, upgrade gates, bullet pools.
     /// Dinos start at the origin facing +z; the camera's centre ray falls to the ground from 20 to 43 ahead.
     /// </summary>
     public class GameplayTests : GameTest

@@ -8,7 +8,7 @@ using T = DinosaurSim2019.LevelManagerHandler.TargetTypes;
 namespace DinoSim.Tests
 {
     /// <summary>
-    /// The level's flow (jobs 22-27, 29): mission progress, level complete, revive and fail, pause, the tutorial,
+    /// The level's flow: mission progress, level complete, revive and fail, pause, the tutorial,
     /// survival levels and the FPS display, then the rules they rest on.
     /// </summary>
     public class LevelFlowTests : GameTest

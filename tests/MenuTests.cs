@@ -7,7 +7,7 @@ using Xunit;
 namespace DinoSim.Tests
 {
     /// <summary>
-    /// The menu's jobs (1-9, 30), the daily bonus and level tile rules, the store's states and every purchase (28).
+    /// The menu: start, bonuses, sound, levels, links, store, shop, services and saving; the daily bonus and level tile rules, the store's states and every purchase.
     /// </summary>
     public class MenuTests : GameTest
     {
