@@ -138,35 +138,33 @@ public class DailyBonusPage : MonoBehaviour
 
     public TimeSpan GetFromLastTimer()
     {
-        string LastTime = "n";
-        TimeSpan InGameTime;
+        TimeSpan timeSinceClaim;
         // An empty TimeSpan is returned when no time is saved, which CheckDailyBonus reads as a
         // first run.
-        InGameTime = new TimeSpan();
+        timeSinceClaim = new TimeSpan();
 
         if (GameDataHandler.Instance.GameData.DailyBonusTime != string.Empty)
         {
             Debug.Log(GameDataHandler.Instance.GameData.DailyBonusTime + " :: Time");
-            LastTime = GameDataHandler.Instance.GameData.DailyBonusTime;
-            DateTime OldTime = DateTime.Parse(LastTime, CultureInfo.InvariantCulture);
-            InGameTime = System.DateTime.Now - OldTime;
+            DateTime OldTime = DateTime.Parse(GameDataHandler.Instance.GameData.DailyBonusTime, CultureInfo.InvariantCulture);
+            timeSinceClaim = System.DateTime.Now - OldTime;
         }
         else
         {
             print("Not saved time..");
         }
 
-        return InGameTime;
+        return timeSinceClaim;
     }
 
 
     public void CheckDailyBonus()
     {
 
-        TimeSpan inGameTime = GetFromLastTimer();
+        TimeSpan timeSinceClaim = GetFromLastTimer();
 
         // Once 6 days are reached, each later day offers index 6, the "DAY 7+" button.
-        if ((GameDataHandler.Instance.GameData.DailyBonusDayCount >= 6) && (inGameTime.Days >= 1))
+        if ((GameDataHandler.Instance.GameData.DailyBonusDayCount >= 6) && (timeSinceClaim.Days >= 1))
         {
             GameDataHandler.Instance.GameData.DailyBonusDayCount = 6;
             SetCliamButton(6);
@@ -175,13 +173,13 @@ public class DailyBonusPage : MonoBehaviour
         else
         {
             // A zero span means no claim is recorded, so the count restarts at day 1.
-            if (inGameTime.Minutes == 0 && inGameTime.Seconds == 0 && inGameTime.Hours == 0 && inGameTime.Days == 0)
+            if (timeSinceClaim.Minutes == 0 && timeSinceClaim.Seconds == 0 && timeSinceClaim.Hours == 0 && timeSinceClaim.Days == 0)
             {
                 GameDataHandler.Instance.GameData.DailyBonusDayCount = 1;
                 SetCliamButton(0);
                 openThis = true;
             }
-            else if (inGameTime.Days >= 1)
+            else if (timeSinceClaim.Days >= 1)
             {
                 // The stored count is one past the last claimed index. With a count of 2, button 2
                 // (day 3) opens, and claiming it makes the count 3.

@@ -63,8 +63,7 @@ public class SoundManager : MonoBehaviour
     private void SelectAmbience()
     {
         // Only one theme branch runs; a name matching none of them plays nothing.
-        string LevelName = string.Empty;
-        LevelName = GlobalVaribales.Instance.ReturnGamePlayScene;
+        string LevelName = GlobalVaribales.Instance.ReturnGamePlayScene;
         if(LevelName.Contains(SceneNames.CityLevels))
         {   // City Theme start
             CityThemeAmbience.Play();

@@ -393,7 +393,7 @@ namespace DinosaurSim2019
 					return AllAIPrefabs [index][i];
 			}
 
-			GameObject _vehicle = Instantiate (AIVehicles[index]) as GameObject;
+			GameObject _vehicle = Instantiate (AIVehicles[index]);
 			_vehicle.transform.SetParent (this.transform);
 			AllAIPrefabs [index].Add (_vehicle);
 			_vehicle.SetActive (false);
