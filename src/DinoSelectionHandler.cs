@@ -359,10 +359,10 @@ public class DinoSelectionHandler : MonoBehaviour
         }
     }
 
-    public void CustomFabricEvent(string str)
+    public void CustomFabricEvent(string eventName)
     {
         if (PluginManager.Instance.isInternetAvailable)
             if (AnalyticsHandler_CaltaVo.Instance)
-                AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(str);
+                AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(eventName);
     }
 }

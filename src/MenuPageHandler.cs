@@ -149,10 +149,10 @@ public class MenuPageHandler : MonoBehaviour
     public void CheckForLevelUnlock()
     {
         PanalMoveValue = 0f;
-        int a = GameDataHandler.Instance.GameData.UnlockedLevel - 1;
+        int unlockedTileCount = GameDataHandler.Instance.GameData.UnlockedLevel - 1;
         for (int i = 0; i < Levels.Length; i++)
         {
-            if (i < a)
+            if (i < unlockedTileCount)
             {
                 Levels[i].sprite = Unlocked;
             }
@@ -160,7 +160,7 @@ public class MenuPageHandler : MonoBehaviour
             {
                 Levels[i].sprite = Locked;
             }
-            if (i < a - 1)
+            if (i < unlockedTileCount - 1)
             {
                 NextButton();
             }
@@ -278,14 +278,14 @@ public class MenuPageHandler : MonoBehaviour
     {
         GooglePlayGamesHandler.Instance.SignIn(GooglePlayGamesHandler.SignInType.NONE);
     }
-    public void CustomFabricEvent(string str)
+    public void CustomFabricEvent(string eventName)
     {
 
         if (PluginManager.Instance.isInternetAvailable)
         {
             if (AnalyticsHandler_CaltaVo.Instance)
             {
-                AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(str);
+                AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(eventName);
             }
         }
     }

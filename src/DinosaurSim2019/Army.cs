@@ -187,20 +187,20 @@ namespace DinosaurSim2019
                 bullet.transform.parent = null;
                 bullet.transform.LookAt(hit.point);
 
-                Bullet b = bullet.GetComponent<Bullet>();
-                if (b != null)
+                Bullet bulletScript = bullet.GetComponent<Bullet>();
+                if (bulletScript != null)
                 {
                     // Impact point comes from a ray along the gun's forward axis, not toward
                     // targetPos; with no hit the bullet keeps its old direction.
                     if (Physics.Raycast(GunTransform.position, GunTransform.TransformDirection(Vector3.forward), out hit, Mathf.Infinity))
                     {
                         Debug.DrawRay(GunTransform.position, GunTransform.TransformDirection(Vector3.forward) * hit.distance, Color.yellow);
-                        b.hitPoint = hit;
+                        bulletScript.hitPoint = hit;
                         // Soldier bullets deal 4 to the player; Bullet resets this to 10 when
                         // disabled.
-                        b.PlayerHealthDamagevalue = 4;
-                        b.transform.LookAt(hit.point);
-                        b.Direction = hit.point;
+                        bulletScript.PlayerHealthDamagevalue = 4;
+                        bulletScript.transform.LookAt(hit.point);
+                        bulletScript.Direction = hit.point;
                     }
                 }
                 // Reference cleared so the pooled bullet is not held between shots.

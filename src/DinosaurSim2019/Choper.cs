@@ -249,7 +249,7 @@ namespace DinosaurSim2019
             gameObject.SetActive(false);
         }
 
-        int count = 0;
+        int muzzleIndex = 0;
         /// <summary>
         /// Alternates between muzzles 0 and 1 on each shot; MuzzelFlashs needs at least two entries
         /// and as many as GunTransforms.
@@ -261,17 +261,17 @@ namespace DinosaurSim2019
                 MuzzelFlashs[i].gameObject.SetActive(false);
             }
 
-            if (count == 0)
+            if (muzzleIndex == 0)
             {
-                count = 1;
+                muzzleIndex = 1;
             }
             else
             {
-                count = 0;
+                muzzleIndex = 0;
             }
 
-            MuzzelFlashs[count].gameObject.SetActive(true);
-            pos = MuzzelFlashs[count].transform.position;
+            MuzzelFlashs[muzzleIndex].gameObject.SetActive(true);
+            pos = MuzzelFlashs[muzzleIndex].transform.position;
             return pos;
         }
     }

@@ -253,9 +253,9 @@ namespace DinosaurSim2019
             _UIHandler.GamePlayCanvas(false);
             isGameFinished = true;
 
-            if (!ShowFreeCashPageBeforeLevelComplete && PluginManager.Instance.isInternetAvailable)
+            if (!freeCashPageShown && PluginManager.Instance.isInternetAvailable)
             {
-                ShowFreeCashPageBeforeLevelComplete = true;
+                freeCashPageShown = true;
 
                 ShowFreeCashPage();
             }
@@ -281,9 +281,9 @@ namespace DinosaurSim2019
         private Transform FreeCashContentPopup;
 
         /// <summary>
-        /// Not reset in code shown, so the free cash page appears at most once per scene load.
+        /// Never reset, so the free cash page appears at most once per scene load.
         /// </summary>
-        private bool ShowFreeCashPageBeforeLevelComplete;
+        private bool freeCashPageShown;
 
         public void ShowFreeCashPage()
         {
@@ -407,9 +407,9 @@ namespace DinosaurSim2019
         {
             while (true)
             {
-                int xx = randomNumber[UnityEngine.Random.Range(0, randomNumber.Length)];
+                int offerIndex = randomNumber[UnityEngine.Random.Range(0, randomNumber.Length)];
 
-                switch (xx)
+                switch (offerIndex)
                 {
                     case 0:
                         if (GameDataHandler.Instance.GameData.NoadsPurchased)
@@ -715,12 +715,12 @@ namespace DinosaurSim2019
             }
         }
 
-        public void CustomFabricEvent(string str)
+        public void CustomFabricEvent(string eventName)
         {
             if (PluginManager.Instance.isInternetAvailable)
             {
                 if (AnalyticsHandler_CaltaVo.Instance)
-                    AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(str);
+                    AnalyticsHandler_CaltaVo.Instance.TrackCustomEvent(eventName);
             }
         }
 

@@ -24,7 +24,7 @@ namespace DinosaurSim2019
         private Vector3 gunRotation;
 
         private GameObject bullet;
-        private int count;
+        private int muzzleIndex;
 
         private Vector3 pos;
 
@@ -100,16 +100,16 @@ namespace DinosaurSim2019
 
             // Alternates between muzzle 0 and 1 each shot, so MuzzelFlashs needs at least two
             // entries.
-            if (count == 0)
+            if (muzzleIndex == 0)
             {
-                count = 1;
+                muzzleIndex = 1;
             }
             else
             {
-                count = 0;
+                muzzleIndex = 0;
             }
-            MuzzelFlashs[count].gameObject.SetActive(true);
-            pos = MuzzelFlashs[count].transform.position;
+            MuzzelFlashs[muzzleIndex].gameObject.SetActive(true);
+            pos = MuzzelFlashs[muzzleIndex].transform.position;
 
             return pos;
         }

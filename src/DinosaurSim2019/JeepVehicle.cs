@@ -149,7 +149,7 @@ namespace DinosaurSim2019
         GameObject bullet;
         RaycastHit hit;
         Vector3 pos;
-        int count = 0;
+        int muzzleIndex = 0;
         /// <summary>
         /// Takes a "Bullet" from the pool, places it at the alternating muzzle, then aims it along
         /// a ray cast straight out of the turret.
@@ -169,14 +169,14 @@ namespace DinosaurSim2019
 
                 bullet.transform.parent = null;
                 bullet.transform.LookAt(hit.point);
-                Bullet bulletRay = bullet.GetComponent<Bullet>();
-                if (bulletRay != null && Physics.Raycast(Turret.position, Turret.TransformDirection(Vector3.forward), out hit, Mathf.Infinity))
+                Bullet bulletScript = bullet.GetComponent<Bullet>();
+                if (bulletScript != null && Physics.Raycast(Turret.position, Turret.TransformDirection(Vector3.forward), out hit, Mathf.Infinity))
                 {
-                    bulletRay.hitPoint = hit;
+                    bulletScript.hitPoint = hit;
                     // Each jeep bullet carries 6 points of player damage.
-                    bulletRay.PlayerHealthDamagevalue = 6;
-                    bulletRay.transform.LookAt(hit.point);
-                    bulletRay.Direction = hit.point;
+                    bulletScript.PlayerHealthDamagevalue = 6;
+                    bulletScript.transform.LookAt(hit.point);
+                    bulletScript.Direction = hit.point;
                 }
                 bullet = null;
                 gunAudioSource.Play();
@@ -269,16 +269,16 @@ namespace DinosaurSim2019
             {
                 MuzzelFlashs[i].gameObject.SetActive(false);
             }
-            if (count == 0)
+            if (muzzleIndex == 0)
             {
-                count = 1;
+                muzzleIndex = 1;
             }
             else
             {
-                count = 0;
+                muzzleIndex = 0;
             }
-            MuzzelFlashs[count].gameObject.SetActive(true);
-            pos = MuzzelFlashs[count].transform.position;
+            MuzzelFlashs[muzzleIndex].gameObject.SetActive(true);
+            pos = MuzzelFlashs[muzzleIndex].transform.position;
             return pos;
         }
     }

@@ -31,15 +31,15 @@ namespace DinosaurSim2019
         {
 
 
-            int currentLevel = GameDataHandler.Instance.GameData.UnlockedLevel;
+            int unlockedLevel = GameDataHandler.Instance.GameData.UnlockedLevel;
             GlobalVaribales.Instance.LevelFailCount = 0;
-            if (GlobalVaribales.Instance.SelectedLevel == currentLevel)
+            if (GlobalVaribales.Instance.SelectedLevel == unlockedLevel)
             {
                 if (GameDataHandler.Instance.GameData.UnlockedLevel >= 22)
                 {
                     GooglePlayGamesHandler.Instance.ReportProgress("YOUR_ACHIEVEMENT_ID_1", 100);
                 }
-                GameDataHandler.Instance.GameData.UnlockedLevel = currentLevel + 1;
+                GameDataHandler.Instance.GameData.UnlockedLevel = unlockedLevel + 1;
             }
             ScoreText.text = GlobalVaribales.Instance.Score.ToString();
             // The reward is the score plus a level bonus; for example score 500 on level 5 shows

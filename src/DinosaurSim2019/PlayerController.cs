@@ -56,7 +56,7 @@ namespace DinosaurSim2019
         private Vector3 moveDirection = Vector3.zero;
         Rigidbody body;
 
-        int IdleDelay;
+        int roarIndex;
 
         void Awake()
         {
@@ -623,10 +623,10 @@ namespace DinosaurSim2019
         {
             if (DinoAudioSource)
             {
-                IdleDelay = UnityEngine.Random.Range(0, IntialDinosRoars.Length);
-                DinoAudioSource.clip = IntialDinosRoars[IdleDelay];
+                roarIndex = UnityEngine.Random.Range(0, IntialDinosRoars.Length);
+                DinoAudioSource.clip = IntialDinosRoars[roarIndex];
                 DinoAudioSource.Play();
-                Invoke("PlayDinoIdleLoop", IntialDinosRoars[IdleDelay].length);
+                Invoke("PlayDinoIdleLoop", IntialDinosRoars[roarIndex].length);
             }
         }
 
@@ -647,8 +647,8 @@ namespace DinosaurSim2019
             {
                 // A pending idle loop from an eat, throw or crash clip would replace this sound.
                 CancelInvoke("PlayDinoIdleLoop");
-                IdleDelay = UnityEngine.Random.Range(0, IntialDinosRoars.Length);
-                DinoAudioSource.clip = IntialDinosRoars[IdleDelay];
+                roarIndex = UnityEngine.Random.Range(0, IntialDinosRoars.Length);
+                DinoAudioSource.clip = IntialDinosRoars[roarIndex];
                 DinoAudioSource.loop = false;
                 DinoAudioSource.Play();
             }

@@ -33,7 +33,7 @@ namespace Pooling
         /// One list per human prefab, indexed like PrefabsAIHuman, so the index passed to
         /// InstantiateHumanAI selects both the prefab and its pool.
         /// </summary>
-        private List<List<GameObject>> humanAIPrefabs = new List<List<GameObject>>();
+        private List<List<GameObject>> humanAIPools = new List<List<GameObject>>();
         private List<GameObject> humanAIWayPoints = new List<GameObject>();
 
 
@@ -53,7 +53,7 @@ namespace Pooling
         /// Filled with empty lists in Awake and never prewarmed, so every car is created on first
         /// request.
         /// </summary>
-        private List<List<GameObject>> carAIPrefabs = new List<List<GameObject>>();
+        private List<List<GameObject>> carAIPools = new List<List<GameObject>>();
         protected internal List<GameObject> carAIWayPoints = new List<GameObject>();
 
 
@@ -67,16 +67,16 @@ namespace Pooling
                 return _prefabsAIPolice;
             }
         }
-        private List<List<GameObject>> PoliceAIPrefabs = new List<List<GameObject>>();
+        private List<List<GameObject>> policeAIPools = new List<List<GameObject>>();
 
         private void Awake()
         {
             Instance = this;
             // The per-prefab lists must exist before prewarming, because InstantiateHumanAI
-            // indexes humanAIPrefabs[index] directly.
+            // indexes humanAIPools[index] directly.
             for (short i = 0; i < PrefabsAIHuman.Length; i++)
             {
-                humanAIPrefabs.Add(new List<GameObject>());
+                humanAIPools.Add(new List<GameObject>());
             }
 
             // Each call creates a new object only because the freshly added ones stay inactive but
@@ -93,7 +93,7 @@ namespace Pooling
 
             for (short i = 0; i < PrefabsAIPolice.Length; i++)
             {
-                PoliceAIPrefabs.Add(new List<GameObject>());
+                policeAIPools.Add(new List<GameObject>());
             }
 
             for (short i = 0; i < PrefabsAIPolice.Length; i++)
@@ -106,7 +106,7 @@ namespace Pooling
 
             for (short i = 0; i < PrefabsAICar.Length; i++)
             {
-                carAIPrefabs.Add(new List<GameObject>());
+                carAIPools.Add(new List<GameObject>());
             }
         }
 
@@ -116,20 +116,20 @@ namespace Pooling
         /// </summary>
         public GameObject InstantiateHumanAI(int index)
         {
-            for (int i = 0; i < humanAIPrefabs[index].Count; i++)
+            for (int i = 0; i < humanAIPools[index].Count; i++)
             {
                 // An object counts as free only while inactive in the hierarchy, so deactivating
                 // it is how a caller returns it.
-                if (!humanAIPrefabs[index][i].activeInHierarchy)
+                if (!humanAIPools[index][i].activeInHierarchy)
                 {
-                    return humanAIPrefabs[index][i];
+                    return humanAIPools[index][i];
                 }
             }
             GameObject g = Instantiate(PrefabsAIHuman[index]);
             // Parented under the manager, so objects stay grouped under this object and share its
             // lifetime.
             g.transform.SetParent(transform);
-            humanAIPrefabs[index].Add(g);
+            humanAIPools[index].Add(g);
             // New objects are handed out inactive, just like reused ones.
             g.SetActive(false);
             return g;
@@ -160,16 +160,16 @@ namespace Pooling
         /// </summary>
         public GameObject InstantiatePoliceAI(int index)
         {
-            for (int i = 0; i < PoliceAIPrefabs[index].Count; i++)
+            for (int i = 0; i < policeAIPools[index].Count; i++)
             {
-                if (!PoliceAIPrefabs[index][i].activeInHierarchy)
+                if (!policeAIPools[index][i].activeInHierarchy)
                 {
-                    return PoliceAIPrefabs[index][i];
+                    return policeAIPools[index][i];
                 }
             }
             GameObject g = Instantiate(PrefabsAIPolice[index]);
             g.transform.SetParent(transform);
-            PoliceAIPrefabs[index].Add(g);
+            policeAIPools[index].Add(g);
             g.SetActive(false);
             return g;
         }
@@ -179,16 +179,16 @@ namespace Pooling
         /// </summary>
         public GameObject InstantiateCarAI(int index)
         {
-            for (int i = 0; i < carAIPrefabs[index].Count; i++)
+            for (int i = 0; i < carAIPools[index].Count; i++)
             {
-                if (!carAIPrefabs[index][i].activeInHierarchy)
+                if (!carAIPools[index][i].activeInHierarchy)
                 {
-                    return carAIPrefabs[index][i];
+                    return carAIPools[index][i];
                 }
             }
             GameObject g = Instantiate(PrefabsAICar[index]);
             g.transform.SetParent(transform);
-            carAIPrefabs[index].Add(g);
+            carAIPools[index].Add(g);
             g.SetActive(false);
             return g;
         }
