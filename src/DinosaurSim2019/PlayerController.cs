@@ -375,7 +375,8 @@ namespace DinosaurSim2019
         public void CrashBuilding() // this method executeable when you use crash button ( ui button )
         {
             _animator.SetTrigger("BuildingCrash");
-            if (_ObjectCrash.Object && _ObjectCrash.Object.GetComponent<Buliding>()) _ObjectCrash.Object.GetComponent<Buliding>().PlayAnim();
+            Buliding building = _ObjectCrash.Object ? _ObjectCrash.Object.GetComponent<Buliding>() : null;
+            if (building) building.PlayAnim();
         }
 
         /// <summary>
